@@ -19,6 +19,13 @@ public class Client : MonoBehaviour
 	
 	private bool bInit;
 	
+	void Start()
+	{
+		m_resolutionFactor = new Vector3(Screen.width / 1024f, Screen.height / 780f, 1f);
+		if(!IsWebPlayer())
+			InitClassic();
+	}
+	
 	private bool IsWebPlayer()
     {
         if( Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.OSXWebPlayer )
@@ -87,8 +94,8 @@ public class Client : MonoBehaviour
 		if(!bInit)
                 return;
 		
-		// The layout is authored for a 1024-wide screen and m_resolutionFactor scales it. That
-		// field is never assigned here, so it stays zero until something else sets it.
+		// The layout is authored for a 1024x780 screen and m_resolutionFactor, set in Start,
+		// scales it.
 		GUI.matrix = Matrix4x4.TRS(Vector3.zero,Quaternion.identity,m_resolutionFactor);
 
 		// Background

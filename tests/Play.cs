@@ -1,0 +1,31 @@
+// Test helper: runs the host example's commands and keeps what it prints.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play
+{
+	public readonly List<string> m_listLines = new List<string>();
+
+	public Play(params string[] args)
+	{
+		Host.s_Output = m_listLines.Add;
+		Host.Start(args);
+	}
+
+	public Play Run(params string[] commands)
+	{
+		foreach (string sCommand in commands)
+			Host.Run(sCommand);
+		return this;
+	}
+
+	public string Text { get { return string.Join("\n", m_listLines); } }
+
+	public void NoErrors()
+	{
+		Assert.True(Engine.ErrorCount == 0, Text);
+	}
+}
