@@ -127,6 +127,7 @@ public static class Scenes
 		GameObject goBlock = Make("Block", null, "Block");
 		Box(goBlock, new Vector3(1, 2, 1));
 		goBlock.AddComponent<BlockScript>();
+		goBlock.AddComponent<AudioSource>();
 		Anim(Make("BlockModel", goBlock), "explode", 0.5f);
 		map.m_BlockPrefab = Prefab(goBlock);
 		map.m_PlayerPrefab = MakePlayer();
