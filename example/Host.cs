@@ -49,6 +49,7 @@ public static class Host
 
 	public static void Frame()
 	{
+		string sLevel = Engine.LoadedLevel;
 		Engine.Step(FRAME_TIME);
 		string sGui = string.Join(" | ", Engine.GuiTexts);
 		if (sGui != s_sLastGui)
@@ -56,9 +57,10 @@ public static class Host
 			s_sLastGui = sGui;
 			s_Output(string.Format("[{0:0.00}] gui: {1}", Time.time, sGui));
 		}
-		if (Engine.LoadedLevel != s_sLastLevel)
+		// A scene's scripts start in its first frame: the menu's names are there after it.
+		if (sLevel != s_sLastLevel)
 		{
-			s_sLastLevel = Engine.LoadedLevel;
+			s_sLastLevel = sLevel;
 			if (s_sLastLevel == "start")
 				s_Output(string.Format("[{0:0.00}] menu players: {1}, {2}", Time.time, GameInfo.Instance.PlayerName1, GameInfo.Instance.PlayerName2));
 		}
@@ -78,7 +80,8 @@ public static class Host
 			case "wait": Wait(float.Parse(sArg, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "click": GUI.Click(sArg); Frame(); break;
 			case "type": GUI.Type(sArg); break;
-			case "axis": Input.SetAxis(args[0], float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+			// The value is the last word, so that axis names with a space ("Mouse X") work.
+			case "axis": Input.SetAxis(sArg.Substring(0, sArg.LastIndexOf(' ')), float.Parse(args[args.Length - 1], System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "press": Input.PressButton(sArg); break;
 			case "hold": Input.SetButton(sArg, true); break;
 			case "release": Input.SetButton(sArg, false); break;

@@ -95,8 +95,10 @@ public static class Scenes
 	static void BuildLevel()
 	{
 		GameObject goCamera = Make("Main Camera", null, "MainCamera");
-		goCamera.transform.position = new Vector3(-7.5f, 11f, -3.5f);
-		goCamera.transform.LookAt(new Vector3(-7.5f, 0f, 4.5f));
+		// Heading 180 and pitch 37, the free camera's (CameraController) start angles; CameraScript's
+		// shots look along -z too. From here the view meets the ground at the board's centre.
+		goCamera.transform.position = new Vector3(-7.5f, 9f, 17.5f);
+		goCamera.transform.localEulerAngles = new Vector3(37f, 180f, 0f);
 		goCamera.AddComponent<Camera>();
 		goCamera.AddComponent<AudioListener>().enabled = false;
 		goCamera.AddComponent<CameraScript>();
@@ -113,6 +115,8 @@ public static class Scenes
 		map.m_BoardDepth = 11;
 		map.m_ElementSize = 1;
 		map.m_CountDownTextures = Texs(4);
+		// Named so that the GUI stand-in records the countdown figure drawn: "4", "3", "2", "1".
+		for (int i = 0; i < 4; i++) map.m_CountDownTextures[i].name = (i + 1).ToString();
 		// The spawn order of WallInstanciationPattern: corners first, then the middles of the sides.
 		int[][] spawnCells = { new[] {0, 0}, new[] {14, 0}, new[] {0, 10}, new[] {14, 10}, new[] {7, 0}, new[] {7, 10}, new[] {0, 5}, new[] {14, 5} };
 		map.m_PlayerSpawns = new Transform[spawnCells.Length];
@@ -184,6 +188,9 @@ public static class Scenes
 	static GameObject MakePlayer()
 	{
 		GameObject go = Make("Player", null, "Player");
+		// "Ignore Raycast": flame rays pass players (the flame's trigger box kills them) and stop at
+		// walls, blocks, bombs, bonuses and diseases, which receive OnFlameRayHit.
+		go.layer = 2;
 		CharacterController controller = go.AddComponent<CharacterController>();
 		controller.center = new Vector3(0, 0.5f, 0);
 		controller.radius = 0.35f;
@@ -209,7 +216,8 @@ public static class Scenes
 		GameObject goMesh = Make("Mesh", go);
 		goMesh.AddComponent<Animation>();
 		Render(goMesh, 2);
-		goMesh.AddComponent<ParticleEmitter>().emit = false;
+		// The foot dust beside the avatar, not in it: PlayerState finds it while the avatar is hidden.
+		Make("FootDust", go).AddComponent<ParticleEmitter>().emit = false;
 		GameObject goShield = Make("Shield", go);
 		goShield.AddComponent<ShieldUvAnimation>();
 		Render(goShield);
@@ -246,6 +254,8 @@ public static class Scenes
 		BombExplosionScript explosion = go.AddComponent<BombExplosionScript>();
 		go.AddComponent<ScaleController>().enabled = false;
 		go.AddComponent<AudioSource>();
+		// The network copies' smoothing: off where the bomb is simulated; told SetUseInterpolation.
+		go.AddComponent<BombNetworkInterpolatedTransform>().enabled = false;
 		GameObject goCollider = Make("BombCollider", go, "Bomb");
 		Box(goCollider, new Vector3(1, 2, 1));
 		goCollider.AddComponent<BombColliderScript>();
@@ -276,7 +286,8 @@ public static class Scenes
 		FlameScript flame = go.AddComponent<FlameScript>();
 		flame.m_direction = vDirection;
 		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = Vector3.zero;
+		// FlameScript adds the width and the reach to this size; the height is the prefab's.
+		box.size = new Vector3(0, 1, 0);
 		box.isTrigger = true;
 		return flame;
 	}
@@ -311,6 +322,8 @@ public static class Scenes
 		hud.m_menuSkin = Skin();
 		hud.m_PlayerHUDSkin = Skin();
 		hud.m_Bonus = Texs(12);
+		// Named so that the GUI stand-in records the bonus icons drawn in the HUD slots.
+		for (int i = 0; i < 12; i++) hud.m_Bonus[i].name = ((BonusType)i).ToString();
 		hud.m_Flames = Texs(5);
 		hud.m_Numbers = Texs(11);
 		hud.m_speedGauge = new Texture2D(200, 16, TextureFormat.ARGB32, false);

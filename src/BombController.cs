@@ -83,6 +83,23 @@ public class BombController : MonoBehaviour {
             }
         }
 
+        // On a cell centre, a blocked next cell (as the kick checks it: off the board, wall,
+        // block or player, or another bomb) stops or bounces the slide.
+        Vector3 vCellCenter = new Vector3(x, 0, z);
+        Vector3 vNextCell = vCellCenter + m_CurrentDirection;
+        if (m_CurrentDirection != Vector3.zero && Vector3.Dot(transform.localPosition - vCellCenter, m_CurrentDirection) >= 0 &&
+            (!MapManager.Instance.IsInVirtualMap(vNextCell) ||
+            !MapManager.Instance.IsACellWithout(VirtualMapElement.Wall, vNextCell) ||
+            !MapManager.Instance.IsACellWithout(VirtualMapElement.Block, vNextCell) ||
+            !MapManager.Instance.IsACellWithout(VirtualMapElement.Player, vNextCell) ||
+            !MapManager.Instance.IsACellWithout(VirtualMapElement.Bomb, vNextCell)))
+        {
+            transform.localPosition = vCellCenter;
+            MapManager.Instance.MoveVirtualMapElement(VirtualMapElement.Bomb, gameObject, prevPos, transform.localPosition);
+            OnHitCollidable();
+            return;
+        }
+
         transform.Translate((m_CurrentDirection + currentCenter) * m_SlideSpeed * Time.deltaTime, Space.World);
         MapManager.Instance.MoveVirtualMapElement(VirtualMapElement.Bomb, gameObject, prevPos, transform.localPosition);
     }

@@ -82,6 +82,12 @@ public class BonusScript : MonoBehaviour
 	// Message handling
 	void OnTriggerEnter(Collider collider) 
 	{
+		// A player's two colliders enter together: the flag makes the pickup count once.
+		if(m_isDestroyed || collider.gameObject.tag != "Player")
+			return;
+		
+		collider.gameObject.SendMessage("CollectBonus", GetType());
+		LaunchDestroy();
 	}
 
 	void OnFlameRayHit()

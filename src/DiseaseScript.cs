@@ -45,6 +45,12 @@ public class DiseaseScript : MonoBehaviour
 	// Message handling
 	void OnTriggerEnter(Collider collider) 
 	{
+		// A player walking over the disease catches it; both of its colliders enter, one pickup.
+		if(collider.gameObject.tag != "Player" || m_isDestroyed)
+			return;
+		
+		collider.gameObject.SendMessage("CollectDisease", new object[]{(int)GetType(), false});
+		LaunchDestroy();
 	}
 
 	void OnFlameRayHit()

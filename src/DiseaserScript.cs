@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
-public enum EDiseaserAction {MoveToPoint, MoveToCell, GoBackToSpawn, WaitAndSee, PutDisease, OrientToSit,
-							 Sit, TakeOff, GoAndSee, LaunchDisease}
+public enum EDiseaserAction {GoAndSee, LaunchDisease, Sit, MoveToPoint, MoveToCell, GoBackToSpawn,
+							 WaitAndSee, PutDisease, OrientToSit, TakeOff}
 
 public class DiseaserScript : MonoBehaviour
 {
@@ -16,8 +16,8 @@ public class DiseaserScript : MonoBehaviour
 	private Vector3 m_vTargetPos;
 
 	/// <summary>
-	/// Indexed by the EDiseaserAction value, so these names must stay in the same order as the
-	/// first three enum members.
+	/// Indexed by the EDiseaserAction value of the queued action, so the first three enum members
+	/// (GoAndSee, LaunchDisease, Sit) must stay in this order.
 	/// </summary>
 	private string[] m_MoveActionFunList = {"MoveToPoint", "MoveToCell", "GoBackToSpawn"};
 	/// <summary>
@@ -152,6 +152,12 @@ public class DiseaserScript : MonoBehaviour
 		m_vTargetPos = (Vector3)(((object[])(m_ActionsList[0]))[1]);
 		SendMessage("LaunchMove", new object[] {true, true, 2f, 4f, m_vTargetPos,
 				(Vector3)(((object[])(m_ActionsList[0]))[2]), "LaunchNextAction"});
+	}
+
+	private void GoBackToSpawn() {
+		// Flies back over the landing spot of Land, at the height take-off reached.
+		m_vTargetPos = new Vector3(-3.2f, 0.9f + m_FlyAltitude, -1.2f);
+		SendMessage("LaunchMove", new object[] {true, true, 0.5f, 4f, m_vTargetPos, m_vTargetPos, "LaunchNextAction"});
 	}
 
 	// LaunchActionList

@@ -387,6 +387,21 @@ public class GameHUD : MonoBehaviour {
 		{
 			m_iOffsetY = 725;
 		}
+		ResetGUI();
+		m_HeadColor = PlayerManager.Instance.FindPlayer(m_sPlayerName).Color;
+		// The HUD scales by the screen height and spreads its x positions over the screen width.
+		m_resolutionFactor = new Vector3( Screen.height / 780.0f, Screen.height / 780.0f, 1.0f );
+		m_fRatioX = Screen.width / ( 1024.0f * m_resolutionFactor.x );
+		m_bgRect = new Rect( 0, 780 - m_PayerHUDBackground.height - m_iOffsetY, m_PayerHUDBackground.width * m_fRatioX, m_PayerHUDBackground.height );
+		m_playerHUDNameRect = new Rect( 0, 643 - m_iOffsetY, m_PayerHUDName.width * m_fRatioX, m_PayerHUDName.height );
+		m_playerHUDNameLblRect = new Rect( 0, 741 - m_iOffsetY, m_PayerHUDName.width * m_fRatioX, 30 );
+		m_bombCountRect = new Rect( 255 * m_fRatioX, 697 - m_iOffsetY, 50 * m_fRatioX, 40 );
+		m_bgSpeedGaugeRect = new Rect( 315 * m_fRatioX, 738 - m_iOffsetY, m_PayerSpeedBg.width * m_fRatioX, m_PayerSpeedBg.height );
+		m_bonusRect = new Rect( 530 * m_fRatioX, 697 - m_iOffsetY, m_Bonus[0].width * m_fRatioX, m_Bonus[0].height );
+		m_bonusSlotsRect = new Rect[5];
+		for( int iSlot = 0; iSlot < m_bonusSlotsRect.Length; iSlot++ )
+			m_bonusSlotsRect[iSlot] = new Rect( ( 530 + ( iSlot + 1 ) * 44 ) * m_fRatioX, 697 - m_iOffsetY, m_Bonus[0].width * m_fRatioX, m_Bonus[0].height );
+		m_roundTimeRect = new Rect( 900 * m_fRatioX, 697 - m_iOffsetY, 100 * m_fRatioX, 40 );
 	}
 
 	/// <summary>

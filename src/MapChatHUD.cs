@@ -13,6 +13,8 @@ public class MapChatHUD : MonoBehaviour
 	[RPC]
 	private void OnChatMessageReceived(NetworkPlayer netPlayer, string message)
 	{
+		m_textNotification.Add(new KeyValuePair<bool, string>(true, message));
+		m_scrollPosition.y = m_textNotification.Count * 15 + 5;
 	}
 	
 	private void OnNotificationMessageReceived(string message)
@@ -44,8 +46,8 @@ public class MapChatHUD : MonoBehaviour
 		for(int i = 0; i < m_textNotification.Count; i++)
 		{
 			KeyValuePair<bool, string> kvp = m_textNotification[i];
-			// Entries keyed false are drawn yellow and the rest white; this method only ever adds
-			// false.
+			// Entries keyed false (notifications) are drawn yellow and the rest (chat messages)
+			// white.
 			Color svgcolor = (kvp.Key == false)? Color.yellow : Color.white;
 			svgColor = GUI.color;
 			GUI.color = svgcolor;

@@ -1,11 +1,72 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Moves a bot on the board. Enabled by MapManager at the start of a round for computer players.
-/// Shell: the walking comes later; only the teleport of the swap-avatars disease is here.
+/// Walks the CharacterController from cell centre to cell centre along the path NPCScript gives,
+/// at the speed the bot's PlayerController would give it, as PlayerController walks a human.
 /// </summary>
 public class NPCMoveController : MonoBehaviour
 {
+	/// <summary>
+	/// The cell centres still to reach, in order.
+	/// </summary>
+	private ArrayList m_listPath = new ArrayList();
+
+	/// <summary>
+	/// Walks the cell centres in order. The first is the centre of the bot's own cell, skipped
+	/// when the bot is already past it on its way to the second.
+	/// </summary>
+	public void SetPath(ArrayList listPath){
+		m_listPath = listPath;
+		if (m_listPath.Count > 1){
+			Vector3 vCentre = (Vector3)m_listPath[0];
+			Vector3 vOffset = transform.localPosition - vCentre;
+			vOffset.y = 0;
+			if (Vector3.Dot(vOffset, (Vector3)m_listPath[1] - vCentre) > 0){
+				m_listPath.RemoveAt(0);
+			}
+		}
+	}
+
+	private void Update(){
+		Vector3 previousPos = transform.localPosition;
+		Vector3 dirV = Vector3.zero;
+		if (m_listPath.Count > 0){
+			Vector3 vTarget = (Vector3)m_listPath[0];
+			vTarget.y = previousPos.y;
+			Vector3 move = vTarget - previousPos;
+			float fStep = GetComponent<PlayerController>().GetCoeffMove() * Time.deltaTime;
+			if (move.magnitude <= fStep){
+				m_listPath.RemoveAt(0);
+			}
+			else {
+				move = move.normalized * fStep;
+			}
+			dirV = move.normalized;
+			GetComponent<CharacterController>().Move(move);
+		}
+
+		// update virtual map
+		MapManager.Instance.MoveVirtualMapElement(VirtualMapElement.Player, gameObject, previousPos, transform.localPosition);
+
+		if (dirV.magnitude > float.Epsilon){
+			transform.forward = dirV;
+			if (GetComponent<PlayerState>().m_State != EPlayerState.Moving)
+				SendMessage("ChangeState", EPlayerState.Moving);
+		}
+		else if(GetComponent<PlayerState>().m_State != EPlayerState.Idle){
+			SendMessage("ChangeState", EPlayerState.Idle);
+		}
+	}
+
+	/// <summary>
+	/// The runs disease lays a bomb where the bot stands: it stops there until NPCScript's next plan.
+	/// </summary>
+	private void StopMove(){
+		m_listPath.Clear();
+	}
+
 	/// <summary>
 	/// The bot's counterpart of PlayerController.AskForTeleport, received by the same message
 	/// (VirtualMapManager.InversAvatarPositions sends it to every living player). Only the enabled
@@ -21,6 +82,7 @@ public class NPCMoveController : MonoBehaviour
 		// update virtual map
 		MapManager.Instance.MoveVirtualMapElement(VirtualMapElement.Player, gameObject, transform.localPosition, vNewPosition);
 		transform.localPosition = vNewPosition;
+		m_listPath.Clear();
 		SendMessage("OnAvatarTeleported");
 	}
 }

@@ -1,9 +1,215 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
-/// The bot's mind. Enabled by MapManager at the start of a round for computer players.
-/// Shell: behaviour comes later.
+/// The bot's mind. Enabled by MapManager at the start of a round for computer players; thinks
+/// every m_fThinkDelay seconds on Invoke (MapManager and PlayerEvents cancel it), and hands the
+/// path it chooses to NPCMoveController. Each cell gets the time left before flames reach it
+/// (bombs by their flame size and time left, chains included, burning flames and the next lava
+/// cell at once): the bot flees a cell that will burn, bombs blocks and visible players when a
+/// safe cell can still be reached afterwards, and otherwise walks to the nearest bonus or bomb spot.
 /// </summary>
 public class NPCScript : MonoBehaviour
 {
+	public float m_fThinkDelay = 0.2f;
+	/// <summary>
+	/// The fuse the bot allows for its own next bomb when it looks for a way out (the quick
+	/// explosion disease's, the shortest).
+	/// </summary>
+	public float m_fBombDelay = 1f;
+	/// <summary>
+	/// Seconds kept between leaving a cell and the flames reaching it.
+	/// </summary>
+	public float m_fSafetyMargin = 0.3f;
+
+	private const float SAFE = float.MaxValue;
+	private static int[][] s_iDirections = new int[][]{new int[] {1,0}, new int[] {-1,0}, new int[] {0,1}, new int[] {0,-1}};
+	private MapPoint[,] m_Parents;
+
+	private void OnEnable(){
+		Invoke("Think", m_fThinkDelay);
+	}
+
+	/// <summary>
+	/// Sent by PlayerEvents when the bot runs into a bomb: it stops and thinks again at once.
+	/// </summary>
+	private void OnCollide(){
+		if (!enabled){
+			return;
+		}
+		SendMessage("StopMove");
+		CancelInvoke("Think");
+		Think();
+	}
+
+	private void Think(){
+		Invoke("Think", m_fThinkDelay);
+		MapManager map = MapManager.Instance;
+		PlayerBombManagerScript bombManager = GetComponent<PlayerBombManagerScript>();
+		MapPoint start = map.GetCellMapPoint(transform.position);
+		float[,] fDanger = ComputeDanger(null, 0);
+		MapPoint target = null;
+		if (fDanger[start.i, start.j] < SAFE){
+			// With no way out in time, the bot runs anyway as if a cell ahead on its way.
+			target = Search(start, fDanger, false, m_fSafetyMargin);
+			if (target == null){
+				target = Search(start, fDanger, false, -1 / GetComponent<PlayerController>().GetCoeffMove());
+			}
+		}
+		else if (bombManager.HasBombTriggersOnMap()){
+			SendMessage("ExecuteSpecialHit", (int)SpecialHit.Attack);
+		}
+		else if (bombManager.CanIPutBomb() && map.IsACellWithout(VirtualMapElement.Bomb, transform.position) &&
+				Blast(start, bombManager.GetFlameSize(), 0, null)){
+			target = Search(start, ComputeDanger(start, bombManager.GetFlameSize()), false, m_fSafetyMargin);
+			if (target != null){
+				SendMessage("TryPutBombClient");
+			}
+		}
+		if (target == null){
+			target = Search(start, fDanger, true, m_fSafetyMargin);
+		}
+		ArrayList listPath = new ArrayList();
+		for (MapPoint cell = (target != null) ? target : start; cell != null; cell = (cell == start) ? null : m_Parents[cell.i, cell.j]){
+			listPath.Insert(0, map.GetCellCenter(cell));
+		}
+		GetComponent<NPCMoveController>().SetPath(listPath);
+	}
+
+	/// <summary>
+	/// Per cell, the seconds before flames reach it (SAFE when none will), with an extra bomb of
+	/// the bot's own in the cell extraBomb when it is not null.
+	/// </summary>
+	private float[,] ComputeDanger(MapPoint extraBomb, float fExtraStrength){
+		MapManager map = MapManager.Instance;
+		float[,] fDanger = new float[map.m_BoardWidth, map.m_BoardDepth];
+		for (int i = 0; i < map.m_BoardWidth; i++){
+			for (int j = 0; j < map.m_BoardDepth; j++){
+				MapPoint cell = new MapPoint(i, j);
+				bool bBurning = !map.IsACellWithout(VirtualMapElement.Flame, map.GetCellCenter(cell)) ||
+					MapLavaflowManager.Instance.IsNextLavaFlowMapPoint(cell);
+				fDanger[i, j] = bBurning ? 0 : SAFE;
+			}
+		}
+		ArrayList listBombs = map.GetVirtualMapElements(VirtualMapElement.Bomb);
+		int iCount = listBombs.Count + ((extraBomb != null) ? 1 : 0);
+		MapPoint[] cells = new MapPoint[iCount];
+		float[] fTimes = new float[iCount];
+		float[] fStrengths = new float[iCount];
+		for (int iBomb = 0; iBomb < listBombs.Count; iBomb++){
+			GameObject goBomb = (GameObject)listBombs[iBomb];
+			BombBasicScript bomb = goBomb.GetComponent<BombBasicScript>();
+			cells[iBomb] = map.GetCellMapPoint(goBomb.transform.position);
+			fStrengths[iBomb] = bomb.m_flameStrength;
+			// A moving bomb explodes as soon as it settles once its time is up.
+			fTimes[iBomb] = goBomb.GetComponent<BombController>().IsMoving() ? 0 : Mathf.Max(0, bomb.GetExplodeDelay());
+			// The bot's own remote bombs go off when it chooses: they must be left, not fled at once.
+			if (bomb.m_timeBeforeExplode <= 0 && !bomb.m_hasExploded && bomb.m_owner == gameObject){
+				fTimes[iBomb] = m_fBombDelay * 5;
+			}
+		}
+		if (extraBomb != null){
+			cells[iCount - 1] = extraBomb;
+			fTimes[iCount - 1] = m_fBombDelay;
+			fStrengths[iCount - 1] = fExtraStrength;
+		}
+		// The bombs in order of explosion: one reached by earlier flames explodes with them.
+		bool[] bDone = new bool[iCount];
+		for (int iDone = 0; iDone < iCount; iDone++){
+			int iNext = -1;
+			for (int iBomb = 0; iBomb < iCount; iBomb++){
+				if (!bDone[iBomb] && (iNext < 0 || fTimes[iBomb] < fTimes[iNext])){
+					iNext = iBomb;
+				}
+			}
+			bDone[iNext] = true;
+			Blast(cells[iNext], fStrengths[iNext], fTimes[iNext], fDanger);
+			for (int iBomb = 0; iBomb < iCount; iBomb++){
+				if (map.IsInVirtualMap(map.GetCellCenter(cells[iBomb]))){
+					fTimes[iBomb] = Mathf.Min(fTimes[iBomb], fDanger[cells[iBomb].i, cells[iBomb].j]);
+				}
+			}
+		}
+		return fDanger;
+	}
+
+	/// <summary>
+	/// The flames of a bomb of that strength in the cell, as BombExplosionScript lays them: its own
+	/// cell and up to strength - 1 cells each way, cut by a wall, a block or a bomb. Marks them with
+	/// the time in fDanger (when not null); true when they would reach a block or a visible player
+	/// other than the bot.
+	/// </summary>
+	private bool Blast(MapPoint cell, float fStrength, float fTime, float[,] fDanger){
+		MapManager map = MapManager.Instance;
+		bool bHit = false;
+		if (fDanger != null && map.IsInVirtualMap(map.GetCellCenter(cell))){
+			fDanger[cell.i, cell.j] = Mathf.Min(fDanger[cell.i, cell.j], fTime);
+		}
+		foreach (int[] iDirection in s_iDirections){
+			for (int k = 1; k < fStrength; k++){
+				MapPoint reached = new MapPoint(cell.i + iDirection[0] * k, cell.j + iDirection[1] * k);
+				Vector3 vPosition = map.GetCellCenter(reached);
+				if (!map.IsInVirtualMap(vPosition) || !map.IsACellWithout(VirtualMapElement.Wall, vPosition)){
+					break;
+				}
+				if (!map.IsACellWithout(VirtualMapElement.Block, vPosition)){
+					bHit = true;
+					break;
+				}
+				if (fDanger != null){
+					fDanger[reached.i, reached.j] = Mathf.Min(fDanger[reached.i, reached.j], fTime);
+				}
+				foreach (GameObject goPlayer in map.FindVirtualMapElements(VirtualMapElement.Player, vPosition)){
+					if (goPlayer != gameObject && !goPlayer.GetComponent<PlayerSpecialHitManagerScript>().IsInvisible()){
+						bHit = true;
+					}
+				}
+				if (!map.IsACellWithout(VirtualMapElement.Bomb, vPosition)){
+					break;
+				}
+			}
+		}
+		return bHit;
+	}
+
+	/// <summary>
+	/// Breadth-first search from the bot's cell over the cells it can walk and leave fMargin seconds
+	/// before flames reach them; fills m_Parents. Returns the nearest safe cell, or with bTargets the nearest safe
+	/// cell other than the bot's own that holds a bonus or is one to bomb from; null when none.
+	/// </summary>
+	private MapPoint Search(MapPoint start, float[,] fDanger, bool bTargets, float fMargin){
+		MapManager map = MapManager.Instance;
+		PlayerBombManagerScript bombManager = GetComponent<PlayerBombManagerScript>();
+		float fCellTime = 1 / GetComponent<PlayerController>().GetCoeffMove();
+		m_Parents = new MapPoint[map.m_BoardWidth, map.m_BoardDepth];
+		int[,] iSteps = new int[map.m_BoardWidth, map.m_BoardDepth];
+		m_Parents[start.i, start.j] = start;
+		ArrayList listQueue = new ArrayList();
+		listQueue.Add(start);
+		for (int iQueue = 0; iQueue < listQueue.Count; iQueue++){
+			MapPoint cell = (MapPoint)listQueue[iQueue];
+			Vector3 vPosition = map.GetCellCenter(cell);
+			if (fDanger[cell.i, cell.j] == SAFE && (!bTargets || (cell != start && (!map.IsACellWithout(VirtualMapElement.Bonus, vPosition) ||
+					(bombManager.CanIPutBomb() && Blast(cell, bombManager.GetFlameSize(), 0, null)))))){
+				return cell;
+			}
+			foreach (int[] iDirection in s_iDirections){
+				MapPoint next = new MapPoint(cell.i + iDirection[0], cell.j + iDirection[1]);
+				Vector3 vNext = map.GetCellCenter(next);
+				if (!map.IsInVirtualMap(vNext) || m_Parents[next.i, next.j] != null ||
+						!map.IsACellWithout(VirtualMapElement.Wall, vNext) || !map.IsACellWithout(VirtualMapElement.Block, vNext) ||
+						!map.IsACellWithout(VirtualMapElement.Bomb, vNext) || !map.IsACellWithout(VirtualMapElement.LavaFlow, vNext)){
+					continue;
+				}
+				// The bot must be out of the cell, at the centre of the one after, before it burns.
+				iSteps[next.i, next.j] = iSteps[cell.i, cell.j] + 1;
+				if (fDanger[next.i, next.j] <= (iSteps[next.i, next.j] + 1) * fCellTime + fMargin){
+					continue;
+				}
+				m_Parents[next.i, next.j] = cell;
+				listQueue.Add(next);
+			}
+		}
+		return null;
+	}
 }

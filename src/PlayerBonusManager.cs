@@ -167,7 +167,8 @@ public class PlayerBonusManager : MonoBehaviour
 	
 	private void LockBombLine(){
 		m_bBombLine = false;
-		SendMessage("DelSpecialHit", (int)SpecialHit.BombLine);
+		// A constant 0 would bind to SendMessage(string, SendMessageOptions): boxed, it is the argument.
+		SendMessage("DelSpecialHit", (object)(int)SpecialHit.BombLine);
 	}
 	
 	private void UnlockScarf(){

@@ -25,6 +25,10 @@ public class PlayerDiseaseManager : MonoBehaviour
 	};
 	
 	private void OnTriggerEnter(Collider collider){
+		// Two players touching: each passes its diseases on to the other.
+		if (collider.gameObject.tag == "Player"){
+			TransmitDisease(collider.gameObject);
+		}
 	}
 	
 	/**************************/

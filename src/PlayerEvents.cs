@@ -125,5 +125,18 @@ public class PlayerEvents : MonoBehaviour
 		victori.SendMessage("SetOwner", gameObject);
 	}
 
+	void OnMatchWin()
+	{
+		CreateVictoryCup();
+	}
+
+	/// <summary>
+	/// Sent by the cup when it reaches the winner: it then follows the winner.
+	/// </summary>
+	void LinkVictoryCup(GameObject goVictoryCup)
+	{
+		goVictoryCup.transform.parent = transform;
+	}
+
 #endregion Actions
 }

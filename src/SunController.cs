@@ -13,7 +13,7 @@ public class SunController : MonoBehaviour {
 
 		// Spreads the green drop from its current value down to 0.57 over five times the round
 		// length, so within one round it falls only a fifth of the way.
-		m_fColorVelocity = (light.color.g - 0.57f) / (MapManager.Instance.RoundTime * 5);
+		m_fColorVelocity = (light.color.g - 0.57f) / (MapManager.Instance.m_RoundTime * 5);
 	}
 	
 	// Update is called once per frame

@@ -73,6 +73,8 @@ namespace UnityEngine {
 
 		public static void Quit() {
 			foreach (MonoBehaviour mb in Scripts()) if (!mb.m_bDestroyed) Call(mb, "OnApplicationQuit");
+			// As the application closes, every scene object is destroyed (OnDisable).
+			foreach (GameObject go in s_listObjects.ToArray()) if (go.m_bInScene && go.transform.m_parent == null) DestroyNow(go);
 			Network.Reset();
 		}
 
@@ -110,7 +112,7 @@ namespace UnityEngine {
 					if (i.m_dDue <= Time.s_dTime && (next == null || i.m_dDue < next.m_dDue || i.m_dDue == next.m_dDue && i.m_lSeq < next.m_lSeq)) next = i;
 				if (next == null) return;
 				s_listInvokes.Remove(next);
-				if (next.m_behaviour.m_bDestroyed) continue;
+				if (next.m_behaviour.m_bDestroyed || !next.m_behaviour.m_gameObject.m_bInScene) continue; // a prefab's invokes (from its OnEnable while the host built it) never run
 				if (Method(next.m_behaviour.GetType(), next.m_sMethod, null, false) == null)
 					LogError("Trying to Invoke method: " + next.m_behaviour.GetType().Name + "." + next.m_sMethod + " couldn't be called.");
 				else Call(next.m_behaviour, next.m_sMethod);

@@ -15,7 +15,7 @@ namespace UnityEngine {
 		public static void Label(Rect position, string text, GUIStyle style) { Record(text); }
 		public static void Label(Rect position, Texture image) {}
 		public static void Box(Rect position, string text, GUIStyle style) { Record(text); }
-		public static void DrawTexture(Rect position, Texture image) {}
+		public static void DrawTexture(Rect position, Texture image) { if (image != null) Record(image.name); } // a named texture shows as its name (unnamed placeholders stay silent)
 		public static bool Button(Rect position, string text) { Record(text); return Clicked(text); }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(value, text); }
 		public static string TextField(Rect position, string text) {

@@ -8,6 +8,8 @@ namespace UnityEngine {
 		internal bool m_bActiveSelf = true, m_bInScene, m_bKeepOnLoad;
 		Transform m_transform;
 		public string tag = "Untagged";
+		// Layer 2 is Unity's "Ignore Raycast": Physics.Raycast's default layer mask leaves it out.
+		public int layer = 0;
 
 		public GameObject() : this("New Game Object") {}
 		public GameObject(string name) : this(name, true) {}

@@ -65,6 +65,7 @@ namespace UnityEngine {
 		static GameObject CloneObject(GameObject src, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> listPairs) {
 			var go = new GameObject(src.name, false);
 			go.tag = src.tag;
+			go.layer = src.layer;
 			go.m_bActiveSelf = src.m_bActiveSelf;
 			map[src] = go;
 			Transform t = go.transform;

@@ -38,12 +38,14 @@ namespace UnityEngine {
 			return list;
 		}
 
+		// Default layer mask: every layer but 2, "Ignore Raycast".
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) {
 			hitInfo = default;
 			Vector3 vDir = direction.normalized;
 			if (vDir == Vector3.zero) return false;
 			float fBest = float.PositiveInfinity;
 			foreach (Collider c in Gather()) {
+				if (c.gameObject.layer == 2) continue;
 				c.GetWorldBox(out Vector3 vMin, out Vector3 vMax);
 				if (Empty(vMin, vMax)) continue;
 				if (origin.x >= vMin.x && origin.x <= vMax.x && origin.y >= vMin.y && origin.y <= vMax.y && origin.z >= vMin.z && origin.z <= vMax.z) continue;
