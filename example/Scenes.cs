@@ -322,8 +322,9 @@ public static class Scenes
 		hud.m_menuSkin = Skin();
 		hud.m_PlayerHUDSkin = Skin();
 		hud.m_Bonus = Texs(12);
-		// Named so that the GUI stand-in records the bonus icons drawn in the HUD slots.
-		for (int i = 0; i < 12; i++) hud.m_Bonus[i].name = ((BonusType)i).ToString();
+		// Named so that the GUI stand-in records the bonus icons drawn in the HUD slots (icon 0, always
+		// drawn beside them, stays silent).
+		for (int i = 1; i < 12; i++) hud.m_Bonus[i].name = ((BonusType)i).ToString();
 		hud.m_Flames = Texs(5);
 		hud.m_Numbers = Texs(11);
 		hud.m_speedGauge = new Texture2D(200, 16, TextureFormat.ARGB32, false);
