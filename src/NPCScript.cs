@@ -21,10 +21,23 @@ public class NPCScript : MonoBehaviour
 	/// Seconds kept between leaving a cell and the flames reaching it.
 	/// </summary>
 	public float m_fSafetyMargin = 0.3f;
+	/// <summary>
+	/// Seconds the lava takes to run one cell (LavaflowController runs 2.87 cells a second).
+	/// </summary>
+	public float m_fLavaCellTime = 0.3f;
 
 	private const float SAFE = float.MaxValue;
+	/// <summary>
+	/// The time given to cells the bot may cross but should not stay in.
+	/// </summary>
+	private const float LATER = 5;
 	private static int[][] s_iDirections = new int[][]{new int[] {1,0}, new int[] {-1,0}, new int[] {0,1}, new int[] {0,-1}};
 	private MapPoint[,] m_Parents;
+	/// <summary>
+	/// The last next lava cell seen, and the way the lava runs.
+	/// </summary>
+	private MapPoint m_LavaCell = null;
+	private int[] m_iLavaDirection = null;
 
 	private void OnEnable(){
 		Invoke("Think", m_fThinkDelay);
@@ -50,10 +63,10 @@ public class NPCScript : MonoBehaviour
 		float[,] fDanger = ComputeDanger(null, 0);
 		MapPoint target = null;
 		if (fDanger[start.i, start.j] < SAFE){
-			// With no way out in time, the bot runs anyway as if a cell ahead on its way.
+			// With no way out in time, the bot tries one with no margin as if half a cell ahead on it.
 			target = Search(start, fDanger, false, m_fSafetyMargin);
 			if (target == null){
-				target = Search(start, fDanger, false, -1 / GetComponent<PlayerController>().GetCoeffMove());
+				target = Search(start, fDanger, false, -0.5f / GetComponent<PlayerController>().GetCoeffMove());
 			}
 		}
 		else if (bombManager.HasBombTriggersOnMap()){
@@ -69,6 +82,7 @@ public class NPCScript : MonoBehaviour
 		if (target == null){
 			target = Search(start, fDanger, true, m_fSafetyMargin);
 		}
+		if (name == "DBG") Debug.Log("THINK " + start + " d=" + fDanger[start.i, start.j] + " target=" + target + " pos=" + transform.position);
 		ArrayList listPath = new ArrayList();
 		for (MapPoint cell = (target != null) ? target : start; cell != null; cell = (cell == start) ? null : m_Parents[cell.i, cell.j]){
 			listPath.Insert(0, map.GetCellCenter(cell));
@@ -83,13 +97,35 @@ public class NPCScript : MonoBehaviour
 	private float[,] ComputeDanger(MapPoint extraBomb, float fExtraStrength){
 		MapManager map = MapManager.Instance;
 		float[,] fDanger = new float[map.m_BoardWidth, map.m_BoardDepth];
+		MapPoint lavaCell = null;
 		for (int i = 0; i < map.m_BoardWidth; i++){
 			for (int j = 0; j < map.m_BoardDepth; j++){
 				MapPoint cell = new MapPoint(i, j);
-				bool bBurning = !map.IsACellWithout(VirtualMapElement.Flame, map.GetCellCenter(cell)) ||
-					MapLavaflowManager.Instance.IsNextLavaFlowMapPoint(cell);
-				fDanger[i, j] = bBurning ? 0 : SAFE;
+				if (MapLavaflowManager.Instance.IsNextLavaFlowMapPoint(cell) && map.IsACellWithout(VirtualMapElement.LavaFlow, map.GetCellCenter(cell))){
+					lavaCell = cell;
+				}
+				fDanger[i, j] = map.IsACellWithout(VirtualMapElement.Flame, map.GetCellCenter(cell)) ? SAFE : 0;
 			}
+		}
+		// From the last next lava cell seen, the lava runs straight on, the cells ahead burning one
+		// after the other, and turns a quarter round the spiral at the board's edge or at older lava
+		// (a new run starts that way too).
+		if (lavaCell != null && m_LavaCell != null && lavaCell != m_LavaCell){
+			int iDi = lavaCell.i - m_LavaCell.i;
+			int iDj = lavaCell.j - m_LavaCell.j;
+			m_iLavaDirection = (Mathf.Abs(iDi) + Mathf.Abs(iDj) == 1) ? new int[]{iDi, iDj} : Turn(m_iLavaDirection);
+		}
+		if (lavaCell != null){
+			m_LavaCell = lavaCell;
+		}
+		int[] iAhead = m_iLavaDirection;
+		lavaCell = m_LavaCell;
+		for (int k = 0; lavaCell != null && k * m_fLavaCellTime < LATER; k++){
+			fDanger[lavaCell.i, lavaCell.j] = Mathf.Min(fDanger[lavaCell.i, lavaCell.j], k * m_fLavaCellTime);
+			if (iAhead != null && !IsLavaWay(lavaCell, iAhead)){
+				iAhead = Turn(iAhead);
+			}
+			lavaCell = (iAhead != null && IsLavaWay(lavaCell, iAhead)) ? new MapPoint(lavaCell.i + iAhead[0], lavaCell.j + iAhead[1]) : null;
 		}
 		ArrayList listBombs = map.GetVirtualMapElements(VirtualMapElement.Bomb);
 		int iCount = listBombs.Count + ((extraBomb != null) ? 1 : 0);
@@ -105,7 +141,7 @@ public class NPCScript : MonoBehaviour
 			fTimes[iBomb] = goBomb.GetComponent<BombController>().IsMoving() ? 0 : Mathf.Max(0, bomb.GetExplodeDelay());
 			// The bot's own remote bombs go off when it chooses: they must be left, not fled at once.
 			if (bomb.m_timeBeforeExplode <= 0 && !bomb.m_hasExploded && bomb.m_owner == gameObject){
-				fTimes[iBomb] = m_fBombDelay * 5;
+				fTimes[iBomb] = LATER;
 			}
 		}
 		if (extraBomb != null){
@@ -134,6 +170,21 @@ public class NPCScript : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The way a quarter turn round the lava's spiral from that way (none from none).
+	/// </summary>
+	private int[] Turn(int[] iDirection){
+		return (iDirection != null) ? new int[]{-iDirection[1], iDirection[0]} : null;
+	}
+
+	/// <summary>
+	/// True when the cell next to that one that way is on the board and holds no lava yet.
+	/// </summary>
+	private bool IsLavaWay(MapPoint cell, int[] iDirection){
+		Vector3 vNext = MapManager.Instance.GetCellCenter(new MapPoint(cell.i + iDirection[0], cell.j + iDirection[1]));
+		return MapManager.Instance.IsInVirtualMap(vNext) && MapManager.Instance.IsACellWithout(VirtualMapElement.LavaFlow, vNext);
+	}
+
+	/// <summary>
 	/// The flames of a bomb of that strength in the cell, as BombExplosionScript lays them: its own
 	/// cell and up to strength - 1 cells each way, cut by a wall, a block or a bomb. Marks them with
 	/// the time in fDanger (when not null); true when they would reach a block or a visible player
@@ -159,10 +210,8 @@ public class NPCScript : MonoBehaviour
 				if (fDanger != null){
 					fDanger[reached.i, reached.j] = Mathf.Min(fDanger[reached.i, reached.j], fTime);
 				}
-				foreach (GameObject goPlayer in map.FindVirtualMapElements(VirtualMapElement.Player, vPosition)){
-					if (goPlayer != gameObject && !goPlayer.GetComponent<PlayerSpecialHitManagerScript>().IsInvisible()){
-						bHit = true;
-					}
+				if (IsAnOtherPlayerIn(vPosition)){
+					bHit = true;
 				}
 				if (!map.IsACellWithout(VirtualMapElement.Bomb, vPosition)){
 					break;
@@ -173,9 +222,22 @@ public class NPCScript : MonoBehaviour
 	}
 
 	/// <summary>
+	/// True when a visible player other than the bot stands in the cell of the position.
+	/// </summary>
+	private bool IsAnOtherPlayerIn(Vector3 vPosition){
+		foreach (GameObject goPlayer in MapManager.Instance.FindVirtualMapElements(VirtualMapElement.Player, vPosition)){
+			if (goPlayer != gameObject && !goPlayer.GetComponent<PlayerSpecialHitManagerScript>().IsInvisible()){
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
 	/// Breadth-first search from the bot's cell over the cells it can walk and leave fMargin seconds
 	/// before flames reach them; fills m_Parents. Returns the nearest safe cell, or with bTargets the nearest safe
-	/// cell other than the bot's own that holds a bonus or is one to bomb from; null when none.
+	/// cell other than the bot's own that holds a bonus or is one to bomb from; null when none. A way
+	/// out does not go through other players, who may lay a bomb there.
 	/// </summary>
 	private MapPoint Search(MapPoint start, float[,] fDanger, bool bTargets, float fMargin){
 		MapManager map = MapManager.Instance;
@@ -198,12 +260,14 @@ public class NPCScript : MonoBehaviour
 				Vector3 vNext = map.GetCellCenter(next);
 				if (!map.IsInVirtualMap(vNext) || m_Parents[next.i, next.j] != null ||
 						!map.IsACellWithout(VirtualMapElement.Wall, vNext) || !map.IsACellWithout(VirtualMapElement.Block, vNext) ||
-						!map.IsACellWithout(VirtualMapElement.Bomb, vNext) || !map.IsACellWithout(VirtualMapElement.LavaFlow, vNext)){
+						!map.IsACellWithout(VirtualMapElement.Bomb, vNext) || !map.IsACellWithout(VirtualMapElement.LavaFlow, vNext) ||
+						(!bTargets && IsAnOtherPlayerIn(vNext))){
 					continue;
 				}
-				// The bot must be out of the cell, at the centre of the one after, before it burns.
+				// The bot must be out of the cell, at the centre of the one after, before it burns; on its
+				// way to a target it crosses no cell that will burn.
 				iSteps[next.i, next.j] = iSteps[cell.i, cell.j] + 1;
-				if (fDanger[next.i, next.j] <= (iSteps[next.i, next.j] + 1) * fCellTime + fMargin){
+				if (bTargets ? fDanger[next.i, next.j] < SAFE : fDanger[next.i, next.j] <= (iSteps[next.i, next.j] + 1) * fCellTime + fMargin){
 					continue;
 				}
 				m_Parents[next.i, next.j] = cell;
