@@ -3,14 +3,12 @@ using System.Collections;
 
 /// <summary>
 /// Moves a bot on the board. Enabled by MapManager at the start of a round for computer players.
-/// Walks the CharacterController from cell centre to cell centre along the path NPCScript gives,
-/// at the speed the bot's PlayerController would give it, as PlayerController walks a human.
+/// Walks the CharacterController through the cell centres NPCScript gives, as PlayerController
+/// walks a human and at the speed it would give.
 /// </summary>
 public class NPCMoveController : MonoBehaviour
 {
-	/// <summary>
-	/// The cell centres still to reach, in order.
-	/// </summary>
+	// the cell centres still to reach, in order
 	private ArrayList m_listPath = new ArrayList();
 
 	/// <summary>
@@ -60,9 +58,7 @@ public class NPCMoveController : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The runs disease lays a bomb where the bot stands: it stops there until NPCScript's next plan.
-	/// </summary>
+	// the runs disease lays a bomb where the bot stands: it stops until NPCScript's next plan
 	private void StopMove(){
 		m_listPath.Clear();
 	}

@@ -3,39 +3,27 @@ using System.Collections;
 
 /// <summary>
 /// The bot's mind. Enabled by MapManager at the start of a round for computer players; thinks
-/// every m_fThinkDelay seconds on Invoke (MapManager and PlayerEvents cancel it), and hands the
-/// path it chooses to NPCMoveController. Each cell gets the time left before flames reach it
-/// (bombs by their flame size and time left, chains included, burning flames and the next lava
-/// cell at once): the bot flees a cell that will burn, bombs blocks and visible players when a
-/// safe cell can still be reached afterwards, and otherwise walks to the nearest bonus or bomb spot.
+/// every m_fThinkDelay seconds on Invoke (MapManager and PlayerEvents cancel it) and hands its path
+/// to NPCMoveController. Each cell gets the time before flames or lava reach it: the bot flees a
+/// cell that will burn, bombs blocks and visible players when a safe cell can still be reached,
+/// and otherwise walks to the nearest bonus or bomb spot.
 /// </summary>
 public class NPCScript : MonoBehaviour
 {
 	public float m_fThinkDelay = 0.2f;
-	/// <summary>
-	/// The fuse the bot allows for its own next bomb when it looks for a way out (the quick
-	/// explosion disease's, the shortest).
-	/// </summary>
+	// the fuse allowed for the bot's next bomb (the quick explosion disease's, the shortest)
 	public float m_fBombDelay = 1f;
-	/// <summary>
-	/// Seconds kept between leaving a cell and the flames reaching it.
-	/// </summary>
+	// seconds kept between leaving a cell and the flames reaching it
 	public float m_fSafetyMargin = 0.3f;
-	/// <summary>
-	/// Seconds the lava takes to run one cell (LavaflowController runs 2.87 cells a second).
-	/// </summary>
+	// seconds the lava takes to run one cell (LavaflowController runs 2.87 cells a second)
 	public float m_fLavaCellTime = 0.3f;
 
 	private const float SAFE = float.MaxValue;
-	/// <summary>
-	/// The time given to cells the bot may cross but should not stay in.
-	/// </summary>
+	// the time given to cells the bot may cross but should not stay in
 	private const float LATER = 5;
 	private static int[][] s_iDirections = new int[][]{new int[] {1,0}, new int[] {-1,0}, new int[] {0,1}, new int[] {0,-1}};
 	private MapPoint[,] m_Parents;
-	/// <summary>
-	/// The last next lava cell seen, and the way the lava runs.
-	/// </summary>
+	// the last next lava cell seen, and the way the lava runs
 	private MapPoint m_LavaCell = null;
 	private int[] m_iLavaDirection = null;
 
@@ -43,9 +31,7 @@ public class NPCScript : MonoBehaviour
 		Invoke("Think", m_fThinkDelay);
 	}
 
-	/// <summary>
-	/// Sent by PlayerEvents when the bot runs into a bomb: it stops and thinks again at once.
-	/// </summary>
+	// sent by PlayerEvents when the bot runs into a bomb: it stops and thinks again at once
 	private void OnCollide(){
 		if (!enabled){
 			return;
@@ -59,6 +45,7 @@ public class NPCScript : MonoBehaviour
 		Invoke("Think", m_fThinkDelay);
 		MapManager map = MapManager.Instance;
 		PlayerBombManagerScript bombManager = GetComponent<PlayerBombManagerScript>();
+		PlayerSpecialHitManagerScript specialHits = GetComponent<PlayerSpecialHitManagerScript>();
 		MapPoint start = map.GetCellMapPoint(transform.position);
 		float[,] fDanger = ComputeDanger(null, 0);
 		MapPoint target = null;
@@ -69,10 +56,13 @@ public class NPCScript : MonoBehaviour
 				target = Search(start, fDanger, false, -0.5f / GetComponent<PlayerController>().GetCoeffMove());
 			}
 		}
-		else if (bombManager.HasBombTriggersOnMap()){
-			SendMessage("ExecuteSpecialHit", (int)SpecialHit.Attack);
+		else if (bombManager.HasBombTriggersOnMap() || specialHits.IsInvoking("ApplyBombTrigger")){
+			// Out of their reach, the bot sets its remote bombs off, and lays none while they go off.
+			if (!specialHits.IsInvoking("ApplyBombTrigger")){
+				SendMessage("ExecuteSpecialHit", (int)SpecialHit.Attack);
+			}
 		}
-		else if (bombManager.CanIPutBomb() && map.IsACellWithout(VirtualMapElement.Bomb, transform.position) &&
+		else if (bombManager.CanIPutBomb() && !Holds(transform.position, VirtualMapElement.Bomb) &&
 				Blast(start, bombManager.GetFlameSize(), 0, null)){
 			target = Search(start, ComputeDanger(start, bombManager.GetFlameSize()), false, m_fSafetyMargin);
 			if (target != null){
@@ -82,7 +72,6 @@ public class NPCScript : MonoBehaviour
 		if (target == null){
 			target = Search(start, fDanger, true, m_fSafetyMargin);
 		}
-		if (name == "DBG") Debug.Log("THINK " + start + " d=" + fDanger[start.i, start.j] + " target=" + target + " pos=" + transform.position);
 		ArrayList listPath = new ArrayList();
 		for (MapPoint cell = (target != null) ? target : start; cell != null; cell = (cell == start) ? null : m_Parents[cell.i, cell.j]){
 			listPath.Insert(0, map.GetCellCenter(cell));
@@ -91,8 +80,8 @@ public class NPCScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Per cell, the seconds before flames reach it (SAFE when none will), with an extra bomb of
-	/// the bot's own in the cell extraBomb when it is not null.
+	/// Per cell, the seconds before flames or lava reach it (SAFE when none will), with one more
+	/// bomb of the bot's own in the cell extraBomb when it is not null.
 	/// </summary>
 	private float[,] ComputeDanger(MapPoint extraBomb, float fExtraStrength){
 		MapManager map = MapManager.Instance;
@@ -101,23 +90,20 @@ public class NPCScript : MonoBehaviour
 		for (int i = 0; i < map.m_BoardWidth; i++){
 			for (int j = 0; j < map.m_BoardDepth; j++){
 				MapPoint cell = new MapPoint(i, j);
-				if (MapLavaflowManager.Instance.IsNextLavaFlowMapPoint(cell) && map.IsACellWithout(VirtualMapElement.LavaFlow, map.GetCellCenter(cell))){
+				Vector3 vPosition = map.GetCellCenter(cell);
+				if (MapLavaflowManager.Instance.IsNextLavaFlowMapPoint(cell) && !Holds(vPosition, VirtualMapElement.LavaFlow)){
 					lavaCell = cell;
 				}
-				fDanger[i, j] = map.IsACellWithout(VirtualMapElement.Flame, map.GetCellCenter(cell)) ? SAFE : 0;
+				fDanger[i, j] = Holds(vPosition, VirtualMapElement.Flame) ? 0 : SAFE;
 			}
 		}
-		// From the last next lava cell seen, the lava runs straight on, the cells ahead burning one
-		// after the other, and turns a quarter round the spiral at the board's edge or at older lava
-		// (a new run starts that way too).
+		// From its next cell the lava runs straight on, a cell every m_fLavaCellTime, and turns a
+		// quarter round the spiral at the board's edge or at older lava (a new run starts so too).
 		if (lavaCell != null && m_LavaCell != null && lavaCell != m_LavaCell){
-			int iDi = lavaCell.i - m_LavaCell.i;
-			int iDj = lavaCell.j - m_LavaCell.j;
-			m_iLavaDirection = (Mathf.Abs(iDi) + Mathf.Abs(iDj) == 1) ? new int[]{iDi, iDj} : Turn(m_iLavaDirection);
+			int[] iStep = new int[]{lavaCell.i - m_LavaCell.i, lavaCell.j - m_LavaCell.j};
+			m_iLavaDirection = (Mathf.Abs(iStep[0]) + Mathf.Abs(iStep[1]) == 1) ? iStep : Turn(m_iLavaDirection);
 		}
-		if (lavaCell != null){
-			m_LavaCell = lavaCell;
-		}
+		m_LavaCell = (lavaCell != null) ? lavaCell : m_LavaCell;
 		int[] iAhead = m_iLavaDirection;
 		lavaCell = m_LavaCell;
 		for (int k = 0; lavaCell != null && k * m_fLavaCellTime < LATER; k++){
@@ -137,9 +123,8 @@ public class NPCScript : MonoBehaviour
 			BombBasicScript bomb = goBomb.GetComponent<BombBasicScript>();
 			cells[iBomb] = map.GetCellMapPoint(goBomb.transform.position);
 			fStrengths[iBomb] = bomb.m_flameStrength;
-			// A moving bomb explodes as soon as it settles once its time is up.
+			// A moving bomb goes off once it settles; the bot's own remote bombs when it chooses.
 			fTimes[iBomb] = goBomb.GetComponent<BombController>().IsMoving() ? 0 : Mathf.Max(0, bomb.GetExplodeDelay());
-			// The bot's own remote bombs go off when it chooses: they must be left, not fled at once.
 			if (bomb.m_timeBeforeExplode <= 0 && !bomb.m_hasExploded && bomb.m_owner == gameObject){
 				fTimes[iBomb] = LATER;
 			}
@@ -149,7 +134,7 @@ public class NPCScript : MonoBehaviour
 			fTimes[iCount - 1] = m_fBombDelay;
 			fStrengths[iCount - 1] = fExtraStrength;
 		}
-		// The bombs in order of explosion: one reached by earlier flames explodes with them.
+		// The bombs in order of explosion: one that earlier flames reach explodes with them.
 		bool[] bDone = new bool[iCount];
 		for (int iDone = 0; iDone < iCount; iDone++){
 			int iNext = -1;
@@ -169,26 +154,21 @@ public class NPCScript : MonoBehaviour
 		return fDanger;
 	}
 
-	/// <summary>
-	/// The way a quarter turn round the lava's spiral from that way (none from none).
-	/// </summary>
+	// a quarter turn round the lava's spiral
 	private int[] Turn(int[] iDirection){
 		return (iDirection != null) ? new int[]{-iDirection[1], iDirection[0]} : null;
 	}
 
-	/// <summary>
-	/// True when the cell next to that one that way is on the board and holds no lava yet.
-	/// </summary>
+	// true when the next cell that way is on the board and holds no lava yet
 	private bool IsLavaWay(MapPoint cell, int[] iDirection){
 		Vector3 vNext = MapManager.Instance.GetCellCenter(new MapPoint(cell.i + iDirection[0], cell.j + iDirection[1]));
-		return MapManager.Instance.IsInVirtualMap(vNext) && MapManager.Instance.IsACellWithout(VirtualMapElement.LavaFlow, vNext);
+		return MapManager.Instance.IsInVirtualMap(vNext) && !Holds(vNext, VirtualMapElement.LavaFlow);
 	}
 
 	/// <summary>
-	/// The flames of a bomb of that strength in the cell, as BombExplosionScript lays them: its own
-	/// cell and up to strength - 1 cells each way, cut by a wall, a block or a bomb. Marks them with
-	/// the time in fDanger (when not null); true when they would reach a block or a visible player
-	/// other than the bot.
+	/// Marks in fDanger (if any) with the time the cells that a bomb of that strength in the cell
+	/// burns: its own and up to strength - 1 each way, cut by walls, blocks and bombs, as
+	/// BombExplosionScript does. True when it reaches a block or a visible player but the bot.
 	/// </summary>
 	private bool Blast(MapPoint cell, float fStrength, float fTime, float[,] fDanger){
 		MapManager map = MapManager.Instance;
@@ -200,10 +180,10 @@ public class NPCScript : MonoBehaviour
 			for (int k = 1; k < fStrength; k++){
 				MapPoint reached = new MapPoint(cell.i + iDirection[0] * k, cell.j + iDirection[1] * k);
 				Vector3 vPosition = map.GetCellCenter(reached);
-				if (!map.IsInVirtualMap(vPosition) || !map.IsACellWithout(VirtualMapElement.Wall, vPosition)){
+				if (!map.IsInVirtualMap(vPosition) || Holds(vPosition, VirtualMapElement.Wall)){
 					break;
 				}
-				if (!map.IsACellWithout(VirtualMapElement.Block, vPosition)){
+				if (Holds(vPosition, VirtualMapElement.Block)){
 					bHit = true;
 					break;
 				}
@@ -213,7 +193,7 @@ public class NPCScript : MonoBehaviour
 				if (IsAnOtherPlayerIn(vPosition)){
 					bHit = true;
 				}
-				if (!map.IsACellWithout(VirtualMapElement.Bomb, vPosition)){
+				if (Holds(vPosition, VirtualMapElement.Bomb)){
 					break;
 				}
 			}
@@ -221,9 +201,17 @@ public class NPCScript : MonoBehaviour
 		return bHit;
 	}
 
-	/// <summary>
-	/// True when a visible player other than the bot stands in the cell of the position.
-	/// </summary>
+	// true when the cell of the position holds an element of one of those types
+	private bool Holds(Vector3 vPosition, params VirtualMapElement[] types){
+		foreach (VirtualMapElement type in types){
+			if (!MapManager.Instance.IsACellWithout(type, vPosition)){
+				return true;
+			}
+		}
+		return false;
+	}
+
+	// true when a visible player other than the bot stands in the cell of the position
 	private bool IsAnOtherPlayerIn(Vector3 vPosition){
 		foreach (GameObject goPlayer in MapManager.Instance.FindVirtualMapElements(VirtualMapElement.Player, vPosition)){
 			if (goPlayer != gameObject && !goPlayer.GetComponent<PlayerSpecialHitManagerScript>().IsInvisible()){
@@ -235,9 +223,9 @@ public class NPCScript : MonoBehaviour
 
 	/// <summary>
 	/// Breadth-first search from the bot's cell over the cells it can walk and leave fMargin seconds
-	/// before flames reach them; fills m_Parents. Returns the nearest safe cell, or with bTargets the nearest safe
-	/// cell other than the bot's own that holds a bonus or is one to bomb from; null when none. A way
-	/// out does not go through other players, who may lay a bomb there.
+	/// before they burn, not through other players (who may lay a bomb) when fMargin > 0; fills
+	/// m_Parents. Returns the nearest safe cell, or with bTargets, over safe cells only, the nearest
+	/// other than the bot's own that holds a bonus or is a bomb spot; null when none.
 	/// </summary>
 	private MapPoint Search(MapPoint start, float[,] fDanger, bool bTargets, float fMargin){
 		MapManager map = MapManager.Instance;
@@ -251,21 +239,18 @@ public class NPCScript : MonoBehaviour
 		for (int iQueue = 0; iQueue < listQueue.Count; iQueue++){
 			MapPoint cell = (MapPoint)listQueue[iQueue];
 			Vector3 vPosition = map.GetCellCenter(cell);
-			if (fDanger[cell.i, cell.j] == SAFE && (!bTargets || (cell != start && (!map.IsACellWithout(VirtualMapElement.Bonus, vPosition) ||
+			if (fDanger[cell.i, cell.j] == SAFE && (!bTargets || (cell != start && (Holds(vPosition, VirtualMapElement.Bonus) ||
 					(bombManager.CanIPutBomb() && Blast(cell, bombManager.GetFlameSize(), 0, null)))))){
 				return cell;
 			}
 			foreach (int[] iDirection in s_iDirections){
 				MapPoint next = new MapPoint(cell.i + iDirection[0], cell.j + iDirection[1]);
 				Vector3 vNext = map.GetCellCenter(next);
-				if (!map.IsInVirtualMap(vNext) || m_Parents[next.i, next.j] != null ||
-						!map.IsACellWithout(VirtualMapElement.Wall, vNext) || !map.IsACellWithout(VirtualMapElement.Block, vNext) ||
-						!map.IsACellWithout(VirtualMapElement.Bomb, vNext) || !map.IsACellWithout(VirtualMapElement.LavaFlow, vNext) ||
-						(!bTargets && IsAnOtherPlayerIn(vNext))){
+				if (!map.IsInVirtualMap(vNext) || m_Parents[next.i, next.j] != null || (!bTargets && fMargin > 0 && IsAnOtherPlayerIn(vNext)) ||
+						Holds(vNext, VirtualMapElement.Wall, VirtualMapElement.Block, VirtualMapElement.Bomb, VirtualMapElement.LavaFlow)){
 					continue;
 				}
-				// The bot must be out of the cell, at the centre of the one after, before it burns; on its
-				// way to a target it crosses no cell that will burn.
+				// The bot must be out of the cell, at the centre of the one after, before it burns.
 				iSteps[next.i, next.j] = iSteps[cell.i, cell.j] + 1;
 				if (bTargets ? fDanger[next.i, next.j] < SAFE : fDanger[next.i, next.j] <= (iSteps[next.i, next.j] + 1) * fCellTime + fMargin){
 					continue;
