@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public BitStream(BitStream written) { m_bWriting = false; m_listValues = new List<object>(written.m_listValues); }
 
 		public bool isWriting { get { return m_bWriting; } }
-		public bool isReading { get { return !m_bWriting; } }
 
 		public void Serialize(ref int value) { Value(ref value); }
 		public void Serialize(ref Vector3 value) { Value(ref value); }

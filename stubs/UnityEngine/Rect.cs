@@ -13,7 +13,6 @@ namespace UnityEngine
 		public float y { get => m_y; set => m_y = value; }
 		public float width { get => m_w; set => m_w = value; }
 		public float height { get => m_h; set => m_h = value; }
-		public bool Contains(Vector2 p) => p.x >= Mathf.Min(m_x, m_x + m_w) && p.x < Mathf.Max(m_x, m_x + m_w) && p.y >= Mathf.Min(m_y, m_y + m_h) && p.y < Mathf.Max(m_y, m_y + m_h);
 
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_x, m_y, m_w, m_h);
 	}
