@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class BombTests
 {
@@ -13,8 +14,6 @@ public class BombTests
 			bPlayer2 ? "wait 0" : "send Client OnPlayer2Activated 0", "click Play", "wait 4.4");
 	}
 
-	public static GameObject P(int iPlayer) { return PlayerManager.Instance.Players[iPlayer].GOPlayer; }
-	public static Vector3 Cell(int i, int j) { return new Vector3(-i - 0.5f, 0, j + 0.5f); }
 	public static MapPoint CellOf(GameObject go) { return MapManager.Instance.GetCellMapPoint(go.transform.position); }
 	public static ArrayList At(VirtualMapElement type, int i, int j) { return MapManager.Instance.FindVirtualMapElements(type, Cell(i, j)); }
 	public static GameObject BombAt(int i, int j) { ArrayList list = At(VirtualMapElement.Bomb, i, j); return list.Count > 0 ? (GameObject)list[0] : null; }
@@ -40,7 +39,7 @@ public class BombTests
 	public void HumanWalksTurnsIsStoppedAndTheCheatCodeBreaksEveryBlock()
 	{
 		Play play = Start();
-		GameObject goPlayer = P(0);
+		GameObject goPlayer = Player(0);
 		play.Run("axis Horizontal1 1", "wait 0.5", "axis Horizontal1 0");
 		Assert.Equal(-1.65f, goPlayer.transform.position.x, 2);	// stopped by the block (2, 10)
 		Assert.Equal(-1f, goPlayer.transform.forward.x, 2);
@@ -66,7 +65,7 @@ public class BombTests
 	public void ABombBreaksTheBlockBesideItAndKillsThePlayerInItsFlame()
 	{
 		Play play = Start();
-		GameObject goPlayer = P(0);
+		GameObject goPlayer = Player(0);
 		play.Run("axis Horizontal1 1", "wait 0.5", "axis Horizontal1 0", "press Bomb1",
 			"axis Horizontal1 -1", "wait 0.5", "axis Horizontal1 0", "axis Vertical1 1", "wait 0.4", "axis Vertical1 0", "wait 3");
 		Assert.Empty(At(VirtualMapElement.Block, 2, 10));
@@ -88,7 +87,7 @@ public class BombTests
 	{
 		Play play = Start();
 		ClearBlocks();
-		PlayerBombManagerScript bombs = P(0).GetComponent<PlayerBombManagerScript>();
+		PlayerBombManagerScript bombs = Player(0).GetComponent<PlayerBombManagerScript>();
 		bombs.m_FlameStrength = 4;
 		bombs.m_MaxBombCount = 2;
 		bombs.PutBombDelayed(Cell(5, 10));

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static BombTests;
+using static Play;
 
 public class BonusTests
 {
@@ -10,7 +11,7 @@ public class BonusTests
 	public void ABonusWalkedOverIsCollectedOnceAndShowsInTheHud()
 	{
 		Play play = Start();
-		GameObject goPlayer = P(0);
+		GameObject goPlayer = Player(0);
 		PlayerBonusManager bonuses = goPlayer.GetComponent<PlayerBonusManager>();
 		BonusManager.Instance.CreateBonus(Cell(1, 10), (int)BonusType.Kick);
 		play.Run("axis Horizontal1 1", "wait 0.5", "axis Horizontal1 0");
@@ -25,7 +26,7 @@ public class BonusTests
 	public void EachBonusTakesEffect()
 	{
 		Play play = Start();
-		GameObject goPlayer = P(0);
+		GameObject goPlayer = Player(0);
 		PlayerBonusManager bonuses = goPlayer.GetComponent<PlayerBonusManager>();
 		PlayerBombManagerScript bombs = goPlayer.GetComponent<PlayerBombManagerScript>();
 		Func<bool>[] effects = {
@@ -57,7 +58,7 @@ public class BonusTests
 	{
 		Play play = Start();
 		ClearBlocks();
-		GameObject goPlayer = P(0);
+		GameObject goPlayer = Player(0);
 		PlayerBonusManager bonuses = goPlayer.GetComponent<PlayerBonusManager>();
 		Give(goPlayer, BonusType.Bomb, BonusType.Bomb, BonusType.Kick, BonusType.Kick, BonusType.BombLine, BonusType.Scarf);
 		Assert.Equal(3, goPlayer.GetComponent<PlayerBombManagerScript>().m_MaxBombCount);
@@ -78,7 +79,7 @@ public class BonusTests
 	{
 		Play play = Start(true);
 		ClearBlocks();
-		GameObject goPlayer = P(0), goOther = P(1);
+		GameObject goPlayer = Player(0), goOther = Player(1);
 		goOther.SendMessage("AskForTeleport", Cell(0, 7));
 		Give(goOther, BonusType.Bomb);
 		Give(goPlayer, BonusType.Scarf);
@@ -98,8 +99,8 @@ public class BonusTests
 	{
 		Play play = Start(true);
 		ClearBlocks(cell => cell.j == 10 && cell.i < 5);
-		Give(P(0), bBounce ? new[] { BonusType.Kick, BonusType.Bounce } : new[] { BonusType.Kick });
-		P(1).GetComponent<PlayerBombManagerScript>().PutBombDelayed(Cell(2, 10));
+		Give(Player(0), bBounce ? new[] { BonusType.Kick, BonusType.Bounce } : new[] { BonusType.Kick });
+		Player(1).GetComponent<PlayerBombManagerScript>().PutBombDelayed(Cell(2, 10));
 		GameObject goBomb = BombAt(2, 10);
 		play.Run("axis Horizontal1 1", "wait 0.4", "axis Horizontal1 0");
 		int iMax = 0, iLast = 0;
@@ -114,7 +115,7 @@ public class BonusTests
 	{
 		Play play = Start();
 		ClearBlocks();
-		Give(P(0), BonusType.Punch);
+		Give(Player(0), BonusType.Punch);
 		play.Run("press Bomb1", "axis Vertical1 1", "wait 0.4", "axis Vertical1 -1", "wait 0.02", "axis Vertical1 0");
 		GameObject goBomb = BombAt(0, 10);
 		play.Run("press SpecialAttack1", "wait 1.9");
@@ -127,7 +128,7 @@ public class BonusTests
 	{
 		Play play = Start();
 		ClearBlocks();
-		GameObject goPlayer = P(0);
+		GameObject goPlayer = Player(0);
 		Give(goPlayer, BonusType.BombTrigger, BonusType.Bomb, BonusType.Bomb, BonusType.BombLine, BonusType.Invisible);
 		play.Run("press SpecialDefense1", "wait 0.6", "axis Horizontal1 1", "wait 0.02", "axis Horizontal1 0");
 		Assert.True(goPlayer.GetComponent<PlayerSpecialHitManagerScript>().IsInvisible());
@@ -146,7 +147,7 @@ public class BonusTests
 	public void AShieldTakesOneHit()
 	{
 		Play play = Start();
-		Give(P(0), BonusType.Shield);
+		Give(Player(0), BonusType.Shield);
 		play.Run("press SpecialDefense1", "wait 0.6", "press Bomb1", "wait 3");
 		Assert.False(PlayerManager.Instance.Players[0].IsDead);
 		play.Run("wait 1", "press Bomb1", "wait 3");

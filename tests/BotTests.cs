@@ -1,11 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class BotTests
 {
-	static Vector3 Cell(int i, int j) { return new Vector3(-(i + 0.5f), 0, j + 0.5f); }
-
 	static GameObject Bot { get { return PlayerManager.Instance.Players.First(p => !p.IsHumanPlayer).GOPlayer; } }
 
 	static GameObject Put(GameObject prefab, VirtualMapElement type, int i, int j)

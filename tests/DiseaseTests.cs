@@ -2,6 +2,7 @@ using System.Collections;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class DiseaseTests
 {
@@ -9,11 +10,6 @@ public class DiseaseTests
 	public static Play StartRound()
 	{
 		return new Play("--seed", "3").Run("wait 1", "send Client OnNumBotChanged 0", "click Play", "wait 5");
-	}
-
-	static GameObject Player(int iIndex)
-	{
-		return PlayerManager.Instance.Players[iIndex].GOPlayer;
 	}
 
 	static GameObject Diseaser()

@@ -22,6 +22,11 @@ public class Play
 		return this;
 	}
 
+	public static GameObject Player(int iPlayer) { return PlayerManager.Instance.Players[iPlayer].GOPlayer; }
+
+	// The centre of board cell (i, j).
+	public static Vector3 Cell(int i, int j) { return new Vector3(-i - 0.5f, 0, j + 0.5f); }
+
 	public string Text { get { return string.Join("\n", m_listLines); } }
 
 	public void NoErrors()
