@@ -219,7 +219,7 @@ public static class Scenes
 		// The foot dust beside the avatar, not in it: PlayerState finds it while the avatar is hidden.
 		Make("FootDust", go).AddComponent<ParticleEmitter>().emit = false;
 		GameObject goShield = Make("Shield", go);
-		goShield.AddComponent<ShieldUvAnimation>();
+		goShield.AddComponent<ShieldUvAnimation>().m_speed = 0.5f;
 		Render(goShield);
 		GameObject goArrow = Make("Arrow", go);
 		goArrow.AddComponent<GUITexture>().enabled = false;

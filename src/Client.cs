@@ -192,6 +192,7 @@ public class Client : MonoBehaviour
 		}
 		
 		PlayerManager.Instance.SetStartGameTime();
+		DBManager.Instance.HandleMatchCreation(GameInfo.Instance.RoundCount, PlayerManager.Instance.GetPlayersID());
 		
 		if(IsWebPlayer())
 		{

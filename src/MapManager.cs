@@ -353,6 +353,7 @@ public class MapManager : VirtualMapManager {
 			}
 		}
 		if (isGameOver) {
+			DBManager.Instance.HandleMatchFinish(iPlayerWinnerID, PlayerManager.Instance.Players);
 			OnGameOverClient(namePlayerWinner);
 		}
 		else

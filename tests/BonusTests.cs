@@ -144,6 +144,19 @@ public class BonusTests
 	}
 
 	[Fact]
+	public void ARemoteBombGoesOffWhenItsBonusGivesWayToAPunch()
+	{
+		Play play = Start();
+		Give(Player(0), BonusType.BombTrigger);
+		play.Run("press Bomb1", "wait 0.1");
+		GameObject goBomb = BombAt(0, 10);
+		Give(Player(0), BonusType.Punch);
+		play.Run("wait 0.3");
+		Assert.True(goBomb == null || goBomb.GetComponent<BombBasicScript>().m_hasExploded);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void AShieldTakesOneHit()
 	{
 		Play play = Start();

@@ -7,7 +7,7 @@ using Xunit;
 public class LevelTests
 {
 	// Players die through the game's own path (a flame with no owner: a suicide).
-	static void Kill(params string[] names)
+	internal static void Kill(params string[] names)
 	{
 		foreach (string sName in names)
 			PlayerManager.Instance.FindPlayer(sName).GOPlayer.SendMessage("OnFlameColliderHit", null);
@@ -18,7 +18,7 @@ public class LevelTests
 		Assert.True(Engine.GuiTexts.Contains(sText), sText + " not shown in\n" + play.Text);
 	}
 
-	static Play Level(int iRoundCount = 3)
+	internal static Play Level(int iRoundCount = 3)
 	{
 		Play play = new Play("--seed", "3").Run("wait 0.1");
 		GameInfo.Instance.RoundCount = iRoundCount;

@@ -78,6 +78,29 @@ public class ServerTests
 	}
 
 	[Fact]
+	public void AMatchPlayedIsRecordedWithItsWinnerAndScoresAndTheNextOneGetsItsOwnRow()
+	{
+		int iLast = (int)Sql("SELECT coalesce(max(id), 0) FROM match");
+		try
+		{
+			Play play = LevelTests.Level(1).Run("wait 4");
+			LevelTests.Kill("Player 1", "Player 2", "DumBot");
+			play.Run("wait 3");
+			Assert.True(MapManager.Instance.IsGameOver);
+			int iChaBot = PlayerManager.Instance.FindPlayer("ChaBot").m_playerID;
+			Assert.Equal("1 " + iChaBot + " true", Sql("SELECT round_count || ' ' || winner_id || ' ' || (finished IS NOT NULL) FROM match WHERE id > $1", iLast));
+			Assert.Equal("0:0/1/0 1:0/1/0 2:0/0/1 3:0/1/0", Sql("SELECT string_agg(player_id || ':' || kills || '/' || deaths || '/' || wins, ' ' ORDER BY player_id) FROM match_player WHERE match_id > $1", iLast));
+			play.Run("wait 9", "click Back", "wait 0.5", "click Play", "wait 0.5");
+			Assert.Equal(2L, Sql("SELECT count(*) FROM match WHERE id > $1", iLast));
+			play.NoErrors();
+		}
+		finally
+		{
+			Sql("DELETE FROM match WHERE id > $1", iLast);
+		}
+	}
+
+	[Fact]
 	public void PlayersAreFoundByRandomIdAndMatchesRecorded()
 	{
 		string sRandID = Guid.NewGuid().ToString();
@@ -93,7 +116,7 @@ public class ServerTests
 		players.AddPlayer(iAna, "Ana", true).KillCount = 2;
 		players.AddPlayer(1000007, "Bot", false).DeathCount = 2;
 		db.HandleMatchCreation(3, players.GetPlayersID());
-		int iMatch = (int)Sql("SELECT match_id FROM match_player WHERE player_id = $1", iAna);
+		int iMatch = (int)Sql("SELECT max(id) FROM match");
 		try
 		{
 			Assert.Equal(3, Sql("SELECT round_count FROM match WHERE id = $1", iMatch));

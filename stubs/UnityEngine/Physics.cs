@@ -95,9 +95,11 @@ namespace UnityEngine {
 			s_listStep.Clear();
 			(s_listContacts, s_listNow) = (s_listNow, s_listContacts);
 			(s_setContacts, s_setNow) = (s_setNow, s_setContacts);
-			foreach (Contact c in s_listNow) if (!s_setContacts.Contains(c.m_lKey)) Send(c, "OnTriggerExit");
+			// As in Unity, a collider destroyed or deactivated inside a trigger sends no exit.
+			foreach (Contact c in s_listNow) if (!s_setContacts.Contains(c.m_lKey) && Present(c.m_a) && Present(c.m_b)) Send(c, "OnTriggerExit");
 			foreach (Contact c in s_listContacts) if (!s_setNow.Contains(c.m_lKey)) Send(c, "OnTriggerEnter");
 		}
+		static bool Present(Collider c) { return c && c.m_bEnabled && !c.m_bDestroyed && c.gameObject.activeInHierarchy; }
 		static void Send(Contact c, string sMessage) {
 			if (c.m_a && c.m_a.gameObject) c.m_a.gameObject.SendMessage(sMessage, c.m_b, SendMessageOptions.DontRequireReceiver);
 			if (c.m_b && c.m_b.gameObject) c.m_b.gameObject.SendMessage(sMessage, c.m_a, SendMessageOptions.DontRequireReceiver);
