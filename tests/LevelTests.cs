@@ -7,7 +7,7 @@ using Xunit;
 public class LevelTests
 {
 	// Players die through the game's own path (a flame with no owner: a suicide).
-	internal static void Kill(params string[] names)
+	static void Kill(params string[] names)
 	{
 		foreach (string sName in names)
 			PlayerManager.Instance.FindPlayer(sName).GOPlayer.SendMessage("OnFlameColliderHit", null);
@@ -18,7 +18,7 @@ public class LevelTests
 		Assert.True(Engine.GuiTexts.Contains(sText), sText + " not shown in\n" + play.Text);
 	}
 
-	internal static Play Level(int iRoundCount = 3)
+	static Play Level(int iRoundCount = 3)
 	{
 		Play play = new Play("--seed", "3").Run("wait 0.1");
 		GameInfo.Instance.RoundCount = iRoundCount;
@@ -82,12 +82,17 @@ public class LevelTests
 	[Fact]
 	public void GameOverListsTheScoresAndBackStartsANewMatch()
 	{
+		int iLast = (int)ServerTests.Sql("SELECT coalesce(max(id), 0) FROM match");
 		Play play = Level(1).Run("wait 4");
 		GameObject goWinner = PlayerManager.Instance.FindPlayer("ChaBot").GOPlayer;
 		Kill("Player 1", "Player 2", "DumBot");
 		play.Run("wait 3");
 		Assert.True(MapManager.Instance.IsGameOver);
 		Shows(play, "ChaBot wins the match!");
+		// The match is recorded in the database with its winner and each player's scores.
+		int iChaBot = PlayerManager.Instance.FindPlayer("ChaBot").m_playerID;
+		Assert.Equal("1 " + iChaBot + " true", ServerTests.Sql("SELECT round_count || ' ' || winner_id || ' ' || (finished IS NOT NULL) FROM match WHERE id > $1", iLast));
+		Assert.Equal("0:0/1/0 1:0/1/0 2:0/0/1 3:0/1/0", ServerTests.Sql("SELECT string_agg(player_id || ':' || kills || '/' || deaths || '/' || wins, ' ' ORDER BY player_id) FROM match_player WHERE match_id > $1", iLast));
 		play.Run("wait 9");
 		// The winner got its cup, which follows it once arrived.
 		VictoryCupScript cup = Object.FindObjectOfType(typeof(VictoryCupScript)) as VictoryCupScript;
@@ -99,6 +104,7 @@ public class LevelTests
 		Assert.Equal("start", Engine.LoadedLevel);
 		Shows(play, "Play");
 		play.Run("click Play", "wait 4.5");
+		Assert.Equal(2L, ServerTests.Sql("SELECT count(*) FROM match WHERE id > $1", iLast));
 		Assert.True(MapManager.Instance.IsPlaying);
 		Assert.All(PlayerManager.Instance.Players, p => Assert.Equal(0, p.VictoryCount + p.DeathCount));
 		play.NoErrors();

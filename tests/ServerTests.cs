@@ -9,7 +9,7 @@ using Xunit;
 // Against the database that DB_CONNECTION names (.ci/postgres brings it up).
 public class ServerTests
 {
-	static object Sql(string sSql, params object[] values)
+	internal static object Sql(string sSql, params object[] values)
 	{
 		using (NpgsqlConnection connection = new NpgsqlConnection(Environment.GetEnvironmentVariable("DB_CONNECTION")))
 		{
@@ -74,29 +74,6 @@ public class ServerTests
 		finally
 		{
 			Sql("DELETE FROM server WHERE id = $1", iOther);
-		}
-	}
-
-	[Fact]
-	public void AMatchPlayedIsRecordedWithItsWinnerAndScoresAndTheNextOneGetsItsOwnRow()
-	{
-		int iLast = (int)Sql("SELECT coalesce(max(id), 0) FROM match");
-		try
-		{
-			Play play = LevelTests.Level(1).Run("wait 4");
-			LevelTests.Kill("Player 1", "Player 2", "DumBot");
-			play.Run("wait 3");
-			Assert.True(MapManager.Instance.IsGameOver);
-			int iChaBot = PlayerManager.Instance.FindPlayer("ChaBot").m_playerID;
-			Assert.Equal("1 " + iChaBot + " true", Sql("SELECT round_count || ' ' || winner_id || ' ' || (finished IS NOT NULL) FROM match WHERE id > $1", iLast));
-			Assert.Equal("0:0/1/0 1:0/1/0 2:0/0/1 3:0/1/0", Sql("SELECT string_agg(player_id || ':' || kills || '/' || deaths || '/' || wins, ' ' ORDER BY player_id) FROM match_player WHERE match_id > $1", iLast));
-			play.Run("wait 9", "click Back", "wait 0.5", "click Play", "wait 0.5");
-			Assert.Equal(2L, Sql("SELECT count(*) FROM match WHERE id > $1", iLast));
-			play.NoErrors();
-		}
-		finally
-		{
-			Sql("DELETE FROM match WHERE id > $1", iLast);
 		}
 	}
 
