@@ -21,6 +21,7 @@ public class DiseaserNetworkInterpolatedTransform : MonoBehaviour
     void Start ()
     {
         m_BufferedState[0].pos = transform.position;
+        m_BufferedState[0].rot = transform.rotation;
     }
 
 	void OnSerializeNetworkView(BitStream stream, NetworkMessageInfo info)

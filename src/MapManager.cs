@@ -240,14 +240,14 @@ public class MapManager : VirtualMapManager {
 			{
 				if (wallScript.m_BoardPatterns[iPattern][iCoordY-1][iCoordX] > 0) {
 					Vector3 vecPos = new Vector3(transform.position.x - (m_ElementSize*iCoordX) - 0.5f, 0, 
-							transform.position.x + (m_ElementSize * (iCoordY)) - 0.5f);
+							transform.position.z + (m_ElementSize * (iCoordY)) - 0.5f);
 					goElement = Instantiate(m_WallPrefab, vecPos, 
 							m_WallPrefab.transform.rotation) as GameObject;
 					AddVirtualMapElement(VirtualMapElement.Wall, goElement);
 				}
 				else if (wallScript.m_SpawnsPatterns[iSpawnPos][iCoordY-1][iCoordX] <= 0) {
 					Vector3 vecPos = new Vector3(transform.position.x - (m_ElementSize*iCoordX) - 0.5f, 0, 
-							transform.position.x + (m_ElementSize * (iCoordY)) - 0.5f);
+							transform.position.z + (m_ElementSize * (iCoordY)) - 0.5f);
 					goElement = Instantiate(m_BlockPrefab, vecPos, 
 							m_BlockPrefab.transform.rotation) as GameObject;
 					AddVirtualMapElement(VirtualMapElement.Block, goElement);

@@ -40,12 +40,13 @@ public class PlayerManager : MonoBehaviour
 	{
 		//[if the player use the pause menu, the game has not yet begin]
 		fStartGameTime = Time.time;
+		fGameLapsTime = 0.0f;
 	}
 
 	public float GetGameLapsTime()
 	{
-		// Worked out once and then frozen: the first call fixes the elapsed time, for example
-		// start 12.0 and call at 95.5 give 83.5 on every later call.
+		// Worked out once a game and then frozen: the first call fixes the elapsed time, for
+		// example start 12.0 and call at 95.5 give 83.5 on every later call until the next start.
 		if ( fGameLapsTime == 0.0f )
 			fGameLapsTime = Time.time - fStartGameTime;
 		return fGameLapsTime;

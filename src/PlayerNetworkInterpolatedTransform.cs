@@ -27,6 +27,7 @@ public class PlayerNetworkInterpolatedTransform : MonoBehaviour
 	void Start()
 	{
 		m_BufferedState[0].pos = transform.position;
+		m_BufferedState[0].rot = transform.rotation;
 	}
 	
 	void OnSerializeNetworkView(BitStream stream, NetworkMessageInfo info)

@@ -112,13 +112,16 @@ public class PlayerState : MonoBehaviour
 	
 	/// <summary>
 	/// Invoked once a one-shot animation's length has elapsed. It stops the current state, starts
-	/// the queued state, and only then records it.
+	/// the queued state, and only then records it. A queued one-shot state goes back to Idle, not
+	/// to the state that has just finished.
 	/// </summary>
 	void OnEventStateFinished()
 	{
 		SendMessage(m_StopStateFunList[(int)m_State]);
-		SendMessage(m_StartStateFunList[(int)m_NextState]);
-		m_State = m_NextState;
+		EPlayerState nextState = m_NextState;
+		m_State = EPlayerState.Idle;
+		SendMessage(m_StartStateFunList[(int)nextState]);
+		m_State = nextState;
 	}
 	
 	void SetBandanaColor(Color color)
@@ -132,7 +135,8 @@ public class PlayerState : MonoBehaviour
 		if(!enabled)
 			return;
 
-		m_goMesh.GetComponentInChildren<Renderer>().materials[0].color = color;
+		// Inactive renderers count too: an invisible player's mesh is inactive.
+		m_goMesh.GetComponentsInChildren<Renderer>(true)[0].materials[0].color = color;
 
 	}
 
@@ -297,7 +301,10 @@ public class PlayerState : MonoBehaviour
 	
 	public void ReloadState()
 	{
-		SendMessage(m_StartStateFunList[(int)m_State]);
+		// A one-shot state is not replayed: its start handler would queue the state itself as the
+		// next one and finish it twice.
+		if(m_IsStoppableState[(int)m_State] && m_State != EPlayerState.PickBomb)
+			SendMessage(m_StartStateFunList[(int)m_State]);
 	}
 	
 	public void ChangeState(EPlayerState intState)

@@ -144,6 +144,37 @@ public class BonusTests
 	}
 
 	[Fact]
+	public void InvisibilityEndingInABombLineDoesNotReplayTheLineOverTheNextAction()
+	{
+		Play play = Start();
+		GameObject goPlayer = Player(0);
+		Give(goPlayer, BonusType.Bomb, BonusType.BombLine, BonusType.Punch, BonusType.Invisible);
+		play.Run("press SpecialDefense1", "wait 1.1");
+		goPlayer.GetComponent<PlayerBombManagerScript>().PutBombDelayed(Cell(0, 10));
+		// a bomb line from the bomb, broken into by a punch that ends the invisibility
+		play.Run("press Bomb1", "wait 0.1", "press SpecialAttack1", "wait 0.96");
+		Assert.False(goPlayer.GetComponent<PlayerSpecialHitManagerScript>().IsInvisible());
+		// the line's second is over: a punch now plays its whole second
+		play.Run("press SpecialAttack1", "wait 0.2");
+		Assert.Equal(EPlayerState.Punching, goPlayer.GetComponent<PlayerState>().m_State);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void ASpecialActionAskedForAsAPunchEndsPlaysItsOwnState()
+	{
+		Play play = Start();
+		GameObject goPlayer = Player(0);
+		Give(goPlayer, BonusType.Punch, BonusType.Invisible);
+		// the punch's second ends in the 52nd frame from the key, which asks for invisibility
+		play.Run("press SpecialAttack1", "wait 1.02", "press SpecialDefense1", "wait 0.02");
+		Assert.Equal(EPlayerState.UseInvisibility, goPlayer.GetComponent<PlayerState>().m_State);
+		play.Run("wait 1.1");
+		Assert.Equal(EPlayerState.Idle, goPlayer.GetComponent<PlayerState>().m_State);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void ARemoteBombGoesOffWhenItsBonusGivesWayToAPunch()
 	{
 		Play play = Start();

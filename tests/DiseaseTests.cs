@@ -103,6 +103,19 @@ public class DiseaseTests
 	}
 
 	[Fact]
+	public void AnInvisiblePlayerCatchesADiseaseAndShowsItWhenSeenAgain()
+	{
+		Play play = StartRound();
+		GameObject goPlayer = Player(0);
+		BombTests.Give(goPlayer, BonusType.Invisible);
+		play.Run("press SpecialDefense1", "wait 0.6");
+		Catch(goPlayer, DiseaseType.Slowness);
+		play.Run("press Bomb1", "wait 0.1");	// a bomb ends the invisibility
+		Assert.Equal(Color.magenta, goPlayer.GetComponent<PlayerState>().m_goMesh.GetComponentInChildren<Renderer>().materials[0].color);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void SlownessLittleFlameAndInvertedKeysWearOffTheRunsDropsQuickBombs()
 	{
 		Play play = StartRound();

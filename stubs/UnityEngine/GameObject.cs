@@ -83,15 +83,16 @@ namespace UnityEngine {
 				if ((c = t.gameObject.GetComponentInChildren<T>()) != null) return c;
 			return null;
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component {
+		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component {
 			var list = new List<T>();
-			CollectInChildren(list);
+			CollectInChildren(list, includeInactive);
 			return list.ToArray();
 		}
-		void CollectInChildren<T>(List<T> list) where T : Component {
-			if (!activeInHierarchy) return;
+		void CollectInChildren<T>(List<T> list, bool includeInactive) where T : Component {
+			if (!includeInactive && !activeInHierarchy) return;
 			foreach (Component c in m_listComponents) if (c is T t) list.Add(t);
-			foreach (Transform t in m_transform.m_listChildren) t.gameObject.CollectInChildren(list);
+			foreach (Transform t in m_transform.m_listChildren) t.gameObject.CollectInChildren(list, includeInactive);
 		}
 
 		public void SampleAnimation(AnimationClip clip, float time) {}
