@@ -12,9 +12,9 @@ public class BombController : MonoBehaviour {
     private bool m_bDelayedExplosion = false;
     private bool m_bSlide = false;
     private bool m_isBounce = false;
-    private bool m_bJustKisk = false;
+    private bool m_bJustKicked = false;
 
-    private bool m_bArial = false;
+    private bool m_bAerial = false;
     
     private Vector3 m_CurrentDirection = Vector3.zero;
     private Vector3 m_vTargetPos = Vector3.zero;
@@ -39,7 +39,7 @@ public class BombController : MonoBehaviour {
             ComputeSlideMove();
             return; 
         }
-        if (m_bArial)
+        if (m_bAerial)
         {
             ComputeAerialMove();
             return;
@@ -111,7 +111,7 @@ public class BombController : MonoBehaviour {
         if (Vector3.Distance(transform.localPosition, m_vTargetPos) <= 0.3f * Time.timeScale)
         {
             transform.localPosition = m_vTargetPos;
-            m_bArial = false;
+            m_bAerial = false;
 
             // Each arc leg names its successor in m_sMoveCallback; this is how the punch and throw
             // trajectories are chained.
@@ -154,12 +154,12 @@ public class BombController : MonoBehaviour {
             return;
 
         // Bombs in the air or off the board cannot be kicked.
-        if (m_bArial || m_bBombOut)
+        if (m_bAerial || m_bBombOut)
             return;
         m_isBounce = (bool)param[0];
         m_CurrentDirection = (Vector3)param[1];
         m_bSlide = true;
-        m_bArial = false;
+        m_bAerial = false;
         OnMove(true);
     }
 
@@ -178,7 +178,7 @@ public class BombController : MonoBehaviour {
       
         m_vTargetPos.y = 1f;
         m_bSlide = false;
-        m_bArial = true;
+        m_bAerial = true;
 
         m_fAerialSpeed = 8f;
         m_sMoveCallback = "OnAerial1";
@@ -213,7 +213,7 @@ public class BombController : MonoBehaviour {
         m_vTargetPos = transform.position + GetAddMove(1.5f);
         m_vTargetPos.y += 0.5f;
         m_bSlide = false;
-        m_bArial = true;
+        m_bAerial = true;
 
         m_fAerialSpeed = 6f;
         m_sMoveCallback = "OnAerial2";
@@ -244,7 +244,7 @@ public class BombController : MonoBehaviour {
         m_vTargetPos += GetAddMove(1.5f);
         m_vTargetPos.y += 0.5f;
         m_bSlide = false;
-        m_bArial = true;
+        m_bAerial = true;
 
         m_fAerialSpeed = 6f;
         m_sMoveCallback = "OnAerial2";
@@ -257,7 +257,7 @@ public class BombController : MonoBehaviour {
         m_vTargetPos += GetAddMove(1.25f);
         m_vTargetPos.y -= 0.5f;
         m_bSlide = false;
-        m_bArial = true;
+        m_bAerial = true;
 
         m_fAerialSpeed = 6f;
         m_sMoveCallback = "OnAerial3";
@@ -331,7 +331,7 @@ public class BombController : MonoBehaviour {
     {
         m_vTargetPos.y = 0;
         m_bSlide = false;
-        m_bArial = true;
+        m_bAerial = true;
         m_fAerialSpeed = 8f;
         m_sMoveCallback = "OnEndAerial";
     }
@@ -343,7 +343,7 @@ public class BombController : MonoBehaviour {
         m_vTargetPos = transform.localPosition + GetAddMove(0.5f);
         m_vTargetPos.y = 1.5f;        
         m_bSlide = false;        
-        m_bArial = true;
+        m_bAerial = true;
         // The wrap is finished here, so the bomb can be kicked again.
         m_bBombOut = false;
         m_fAerialSpeed = 6f;
@@ -356,7 +356,7 @@ public class BombController : MonoBehaviour {
         m_vTargetPos += GetAddMove(0.5f);
         m_vTargetPos.y = 1;
         m_bSlide = false;
-        m_bArial = true;
+        m_bAerial = true;
 
         m_fAerialSpeed = 6f;
         m_sMoveCallback = "OnAerial3";
@@ -365,7 +365,7 @@ public class BombController : MonoBehaviour {
     void OnEndAerial()
     {        
         m_bSlide = false;
-        m_bArial = false;
+        m_bAerial = false;
         m_vPunchDirection = Vector3.zero;
         MapManager.Instance.AddVirtualMapElement(VirtualMapElement.Bomb, gameObject);
 
@@ -381,14 +381,14 @@ public class BombController : MonoBehaviour {
 
     void OnJustKicked()
     {
-        m_bJustKisk = false;
+        m_bJustKicked = false;
     }
 
     public bool IsMoving()
     {
         // A bomb that is off board counts as moving, so Explode keeps deferring until it
         // re-enters.
-        if (m_bArial || m_bBombOut)
+        if (m_bAerial || m_bBombOut)
             return true;
 
         if (m_bSlide && m_CurrentDirection != Vector3.zero)
