@@ -191,29 +191,29 @@ public class GameHUD : MonoBehaviour {
 		{
 			PlayerController playerCtlr = player.GetComponent<PlayerController>();
 			
-			float gaugeRatio = (float)playerCtlr.m_speedBonus/(float)playerCtlr.m_speedBonusMax;
+			float gaugeRatio = (float)playerCtlr.m_speedBonus/playerCtlr.m_speedBonusMax;
 			// The gauge texture is rebuilt only when the speed bonus changes to a non-zero value.
 			// A bonus that drops back to 0 keeps the last texture, which is still drawn below.
 			if(playerCtlr.m_speedBonus != m_currentSpeedBonus && playerCtlr.m_speedBonus != 0)
 			{
 				m_currentSpeedBonus = playerCtlr.m_speedBonus;
 				
-				gaugeRatio = (float)m_currentSpeedBonus/(float)playerCtlr.m_speedBonusMax;
+				gaugeRatio = (float)m_currentSpeedBonus/playerCtlr.m_speedBonusMax;
 				
 				if(m_currentSpeedGauge == null)
 				{
 					// Width is the source width times the ratio, truncated. With a 200 px source
 					// and a ratio of 0.5, the crop is 100 px wide.
-					m_currentSpeedGauge = new Texture2D((int)((m_speedGauge.width * gaugeRatio)),  m_speedGauge.height, m_speedGauge.format, false);
+					m_currentSpeedGauge = new Texture2D((int)(m_speedGauge.width * gaugeRatio),  m_speedGauge.height, m_speedGauge.format, false);
 				}
 				else
 				{
-					m_currentSpeedGauge.Resize((int)((m_speedGauge.width * gaugeRatio)), m_speedGauge.height);
+					m_currentSpeedGauge.Resize((int)(m_speedGauge.width * gaugeRatio), m_speedGauge.height);
 				}
 				
 				// The cropped pixel count must match the size just set by the constructor or
 				// Resize, or SetPixels gets an array of the wrong length.
-				Color[] result = m_speedGauge.GetPixels(0, 0, (int)((m_speedGauge.width * gaugeRatio)), m_speedGauge.height);
+				Color[] result = m_speedGauge.GetPixels(0, 0, (int)(m_speedGauge.width * gaugeRatio), m_speedGauge.height);
 				m_currentSpeedGauge.SetPixels(result);
 				m_currentSpeedGauge.Apply();
 			}
@@ -222,7 +222,7 @@ public class GameHUD : MonoBehaviour {
 			{
 				// The drawn width comes from the gauge background scaled by the bonus ratio, not
 				// from the cropped texture.
-				Rect rectGauge = new Rect(315f * m_fRatioX, 738 - m_iOffsetY, (float)m_PayerSpeedBg.width * m_fRatioX * gaugeRatio , (float)m_currentSpeedGauge.height );
+				Rect rectGauge = new Rect(315f * m_fRatioX, 738 - m_iOffsetY, m_PayerSpeedBg.width * m_fRatioX * gaugeRatio , m_currentSpeedGauge.height );
 				GUI.DrawTexture(rectGauge, m_currentSpeedGauge);
 			}
 		}
@@ -272,16 +272,16 @@ public class GameHUD : MonoBehaviour {
 	private void RenderPlayerName()
 	{
 		// Dead players are drawn at 0.2 alpha and living ones fully opaque.
-		float farThrown = PlayerManager.Instance.FindPlayer(m_sPlayerName).IsDead ? 0.2f : 1.0f;
+		float fAlpha = PlayerManager.Instance.FindPlayer(m_sPlayerName).IsDead ? 0.2f : 1.0f;
 
 		Color old_color = GUI.color;
-		Color current_color = new Color(GUI.color.r,GUI.color.g,GUI.color.b, farThrown);
+		Color current_color = new Color(GUI.color.r,GUI.color.g,GUI.color.b, fAlpha);
 		GUI.color = current_color;
 
 		// Player Name
 		GUI.DrawTexture( m_playerHUDNameRect, m_PayerHUDName );
 		
-		Color alphaColor = new Color(m_HeadColor.r,m_HeadColor.g,m_HeadColor.b, farThrown);
+		Color alphaColor = new Color(m_HeadColor.r,m_HeadColor.g,m_HeadColor.b, fAlpha);
 		GUI.color = alphaColor;
 		// The +0.11·offset term moves the head and win number up a little less than the rest of
 		// the panel. With an offset of 725, the y shift is about -645 instead of -725.
@@ -332,9 +332,9 @@ public class GameHUD : MonoBehaviour {
 			if(currentPlayer.IsHumanPlayer)
 				continue;
 			
-			float farThrown = currentPlayer.IsDead ? 0.2f : 1.0f;
+			float fAlpha = currentPlayer.IsDead ? 0.2f : 1.0f;
 
-			Color current_color = new Color(GUI.color.r,GUI.color.g,GUI.color.b, farThrown);
+			Color current_color = new Color(GUI.color.r,GUI.color.g,GUI.color.b, fAlpha);
 			GUI.color = current_color;
 			
 			// Rows are 20 px apart after their scaled height and are aligned to the 1024-wide
@@ -342,7 +342,7 @@ public class GameHUD : MonoBehaviour {
 			Rect rectNom = new Rect(1024 - m_PayerHUDName.width * scale, offsetY + ( iPlayer * ( m_PayerHUDName.height * scale + 20.0f ) ),m_PayerHUDName.width * scale,m_PayerHUDName.height * scale);
 			GUI.DrawTexture(rectNom,m_PayerHUDName);
 			
-			Color alphaColor = new Color(currentPlayer.Color.r,currentPlayer.Color.g,currentPlayer.Color.b, farThrown);
+			Color alphaColor = new Color(currentPlayer.Color.r,currentPlayer.Color.g,currentPlayer.Color.b, fAlpha);
 			GUI.color = alphaColor;
 			
 			Rect rectHead = new Rect(1024 - m_PayerHUDName.width * scale + 17.0f * scale,offsetY + ( iPlayer * ( m_PayerHUDName.height * scale + 20.0f ) ), m_PayerHead.width * scale, m_PayerHead.height * scale);
@@ -469,9 +469,9 @@ public class GameHUD : MonoBehaviour {
 				Rect rectDeaths = new Rect(723, offsetY, 50, 30);
 				GUI.Label(rectDeaths, currentPlayer.DeathCount.ToString(), m_PlayerHUDSkin.label);
 				
-				// Killers
-				Rect rectKillers = new Rect(808, offsetY, 50, 30);
-				GUI.Label(rectKillers, currentPlayer.VictoryCount.ToString(), m_PlayerHUDSkin.label);
+				// Victories
+				Rect rectVictories = new Rect(808, offsetY, 50, 30);
+				GUI.Label(rectVictories, currentPlayer.VictoryCount.ToString(), m_PlayerHUDSkin.label);
 				
 				iPlayer++;
 			}
