@@ -57,7 +57,7 @@ public class PlayerEvents : MonoBehaviour
 		// Invisibility and bonuses are cleared before the map is told of the death, so the death
 		// is handled with the player already visible and stripped.
 		SendMessage("StopInvisible");	//HACK : Auto break invisible state
-		SendMessage("DeleteAllBonus", (object)true);	//HACK : Drop all bonus
+		SendMessage("DeleteAllBonus", true);	//HACK : Drop all bonus
 		MapManager.Instance.OnPlayerDied(gameObject, flameOwner);
 		DestroyPlayer();
 	}
@@ -121,8 +121,8 @@ public class PlayerEvents : MonoBehaviour
 	void CreateVictoryCup()
 	{
 		// The cup appears 3 units above and 0.5 in front on z, keeping the prefab's own rotation.
-		GameObject victori = Instantiate(m_VictoryCupPrefab, transform.position + new Vector3(0, 3, 0.5f), m_VictoryCupPrefab.transform.rotation) as GameObject;
-		victori.SendMessage("SetOwner", gameObject);
+		GameObject goVictoryCup = Instantiate(m_VictoryCupPrefab, transform.position + new Vector3(0, 3, 0.5f), m_VictoryCupPrefab.transform.rotation) as GameObject;
+		goVictoryCup.SendMessage("SetOwner", gameObject);
 	}
 
 	void OnMatchWin()

@@ -34,13 +34,13 @@ public class PlayerSpecialHitManagerScript : MonoBehaviour
 
 	void StartSpecialHitFx ( int specialHit )
 	{
-		if ( specialHit == 5 )
+		if ( specialHit == (int)SpecialHit.Shield )
 		{
 			m_ShieldPrefab.SetActiveRecursively(true);
 			return;
 		}
 
-		if ( specialHit == 4 )
+		if ( specialHit == (int)SpecialHit.Invisible )
 		{
 			m_AvatarPrefab.SetActiveRecursively(false);
 			return;
@@ -49,13 +49,13 @@ public class PlayerSpecialHitManagerScript : MonoBehaviour
 
 	void StopSpecialHitFx ( int specialHit )
 	{
-		if ( specialHit == 5 )
+		if ( specialHit == (int)SpecialHit.Shield )
 		{
 			m_ShieldPrefab.SetActiveRecursively(false);
 			return;
 		}
 
-		if ( specialHit == 4 )
+		if ( specialHit == (int)SpecialHit.Invisible )
 		{
 			m_AvatarPrefab.SetActiveRecursively(true);
 			//[avoid to use resytate inside stopinvinsible]
@@ -81,7 +81,7 @@ public class PlayerSpecialHitManagerScript : MonoBehaviour
 				return false;
 
 			//[Drop the existing one]
-			SendMessage("DeleteBonus", new object[]{(int)SpecialHitInfos[ 0 ],(bool)true, (bool)false});
+			SendMessage("DeleteBonus", new object[]{(int)SpecialHitInfos[ 0 ], true, false});
 			//[in case the bonus is not working properly]
 			SpecialHitInfos = new ArrayList();
 		}
@@ -206,10 +206,10 @@ public class PlayerSpecialHitManagerScript : MonoBehaviour
 	void ApplyShield()
 	{
 		m_bShield = true;
-		StartSpecialHitFx ( 5 );
+		StartSpecialHitFx ( (int)SpecialHit.Shield );
 		Invoke ("StopShieldCB", m_LapsTimeShield);
 		// The bonus is removed only once the shield is actually on, after the 0.5 s delay.
-		SendMessage("DeleteBonus", new object[]{(int)11, false, false} );
+		SendMessage("DeleteBonus", new object[]{(int)BonusType.Shield, false, false} );
 	}
 	
 	void StopShield()
@@ -228,7 +228,7 @@ public class PlayerSpecialHitManagerScript : MonoBehaviour
 			return;
 
 		m_bShield = false;
-		StopSpecialHitFx ( 5 );
+		StopSpecialHitFx ( (int)SpecialHit.Shield );
 	}
 
 	public bool HasShield()
@@ -245,9 +245,9 @@ public class PlayerSpecialHitManagerScript : MonoBehaviour
 	void ApplyInvisible()
 	{
 		m_bInvisible = true;
-		StartSpecialHitFx ( 4 );
+		StartSpecialHitFx ( (int)SpecialHit.Invisible );
 		Invoke ("StopInvisible", m_LapsTimeInvisibility);
-		SendMessage("DeleteBonus", new object[]{(int)10, false, false} );
+		SendMessage("DeleteBonus", new object[]{(int)BonusType.Invisible, false, false} );
 	}
 	
 	void StopInvisible()
@@ -256,7 +256,7 @@ public class PlayerSpecialHitManagerScript : MonoBehaviour
 			return;
 		m_bInvisible = false;
 		this.CancelInvoke("StopInvisible");
-		StopSpecialHitFx ( 4 );
+		StopSpecialHitFx ( (int)SpecialHit.Invisible );
 	}
 	
 	public bool IsInvisible()
