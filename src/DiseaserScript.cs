@@ -81,7 +81,7 @@ public class DiseaserScript : MonoBehaviour
 			m_ActionsList.Add(new object[]{actionType, vTargetPos, vTrackPos});
 			CheckToStartAction();
 		}
-		else if ((EDiseaserAction)(((object[])(m_ActionsList[m_ActionsList.Count - 1]))[0]) == EDiseaserAction.Sit) {
+		else if ((EDiseaserAction)((object[])m_ActionsList[m_ActionsList.Count - 1])[0] == EDiseaserAction.Sit) {
 			if (m_ActionsList.Count == 1) {
                                 // Once the landing has started the new action is dropped, not
                                 // queued.
@@ -129,29 +129,29 @@ public class DiseaserScript : MonoBehaviour
 	}
 
 	private void StartNextAction() {
-		EDiseaserAction action = (EDiseaserAction)(((object[])(m_ActionsList[0]))[0]);
+		EDiseaserAction action = (EDiseaserAction)((object[])m_ActionsList[0])[0];
 		// SendMessage reaches every component on this object, so the named method may also live on
 		// another script here.
-		SendMessage(m_MoveActionFunList[(int)(action)]);
+		SendMessage(m_MoveActionFunList[(int)action]);
 	}
 
 	private void LaunchNextAction() {
-		EDiseaserAction action = (EDiseaserAction)(((object[])(m_ActionsList[0]))[0]);
-		SendMessage(m_LaunchActionFunList[(int)(action)]);
+		EDiseaserAction action = (EDiseaserAction)((object[])m_ActionsList[0])[0];
+		SendMessage(m_LaunchActionFunList[(int)action]);
 	}
 
 	// MoveActionList
 	private void MoveToPoint() {
-		m_vTargetPos = (Vector3)(((object[])(m_ActionsList[0]))[1]);
+		m_vTargetPos = (Vector3)((object[])m_ActionsList[0])[1];
 		// A move finishing calls LaunchNextAction, which runs the second step of the same action.
 		SendMessage("LaunchMove", new object[] {true, true, 0.5f, 4f, m_vTargetPos,
-				(Vector3)(((object[])(m_ActionsList[0]))[2]), "LaunchNextAction"});
+				(Vector3)((object[])m_ActionsList[0])[2], "LaunchNextAction"});
 	}
 
 	private void MoveToCell() {
-		m_vTargetPos = (Vector3)(((object[])(m_ActionsList[0]))[1]);
+		m_vTargetPos = (Vector3)((object[])m_ActionsList[0])[1];
 		SendMessage("LaunchMove", new object[] {true, true, 2f, 4f, m_vTargetPos,
-				(Vector3)(((object[])(m_ActionsList[0]))[2]), "LaunchNextAction"});
+				(Vector3)((object[])m_ActionsList[0])[2], "LaunchNextAction"});
 	}
 
 	private void GoBackToSpawn() {
@@ -178,7 +178,7 @@ public class DiseaserScript : MonoBehaviour
                     vNewPos.y = m_FlyAltitude;
                     // Keeps the action type and retargets it, then flies there again before
                     // another try.
-                    m_ActionsList[0] = new object[] {(EDiseaserAction)(((object[])(m_ActionsList[0]))[0]), vNewPos, vNewPos};
+                    m_ActionsList[0] = new object[] {(EDiseaserAction)((object[])m_ActionsList[0])[0], vNewPos, vNewPos};
                     StartNextAction();
                   }
                   else {

@@ -50,8 +50,8 @@ public class DiseaserState : MonoBehaviour
 	/// queued.
 	/// </summary>
 	void OnEventStateFinished() {
-		SendMessage(m_StopStateFunList[(int)(m_State)]);
-		SendMessage(m_StartStateFunList[(int)(m_NextState)]);
+		SendMessage(m_StopStateFunList[(int)m_State]);
+		SendMessage(m_StartStateFunList[(int)m_NextState]);
 		m_State = m_NextState;
 	}
 
@@ -117,18 +117,16 @@ public class DiseaserState : MonoBehaviour
 		return m_State;
 	}
 
-	public void ChangeState(EDiseaserState intState) {
-		EDiseaserState newState = intState;
-	
+	public void ChangeState(EDiseaserState newState) {
 		if (m_State != newState) {
 			// Only the last change asked for during a non-stoppable state takes effect when it
 			// ends.
-			if (!m_IsStoppableState[(int)(m_State)]) {
+			if (!m_IsStoppableState[(int)m_State]) {
 				m_NextState = newState;
 			}
 			else {
-				SendMessage(m_StopStateFunList[(int)(m_State)]);
-                                        SendMessage(m_StartStateFunList[(int)(newState)]);
+				SendMessage(m_StopStateFunList[(int)m_State]);
+                                        SendMessage(m_StartStateFunList[(int)newState]);
                                         m_State = newState;
                                 }
 		}

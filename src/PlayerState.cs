@@ -307,9 +307,8 @@ public class PlayerState : MonoBehaviour
 			SendMessage(m_StartStateFunList[(int)m_State]);
 	}
 	
-	public void ChangeState(EPlayerState intState)
+	public void ChangeState(EPlayerState nextState)
 	{
-		EPlayerState nextState = intState;
 		// Asking for the current state again does nothing. Use ReloadState to replay its start
 		// handler.
 		if(m_State == nextState) // The state will not be modified
