@@ -55,21 +55,21 @@ public class PlayerDiseaseManager : MonoBehaviour
 	}
 	
 	private void TransmitDisease(GameObject goPlayer){
-		foreach (int iDie in m_CollectedDiseases){
-			if (iDie == INVERS_AVATARS_DISEASE){
+		foreach (int iDiseaseType in m_CollectedDiseases){
+			if (iDiseaseType == INVERS_AVATARS_DISEASE){
 				continue;
 			}
-			goPlayer.SendMessage("CollectDisease", new object[]{iDie, true});
+			goPlayer.SendMessage("CollectDisease", new object[]{iDiseaseType, true});
 		}
 	}
 	
 	private void OnStopImmun(){
-		foreach (int iDie in (ArrayList)m_CollectedDiseases.Clone()){
-			if (iDie == INVERS_AVATARS_DISEASE){
+		foreach (int iDiseaseType in (ArrayList)m_CollectedDiseases.Clone()){
+			if (iDiseaseType == INVERS_AVATARS_DISEASE){
 				continue;
 			}
-			if (!IsInvoking(m_StopDiseaseFunList[iDie])){
-				m_CollectedDiseases.Remove(iDie);
+			if (!IsInvoking(m_StopDiseaseFunList[iDiseaseType])){
+				m_CollectedDiseases.Remove(iDiseaseType);
 			}
 		}
 	}
@@ -77,8 +77,8 @@ public class PlayerDiseaseManager : MonoBehaviour
 	private void CancelDiseaseTimer(){
 		CancelInvoke("OnDiseaseOver");
 		CancelInvoke("OnStopImmun");
-		foreach (int iDie in m_CollectedDiseases){
-			CancelInvoke(m_StopDiseaseFunList[iDie]);
+		foreach (int iDiseaseType in m_CollectedDiseases){
+			CancelInvoke(m_StopDiseaseFunList[iDiseaseType]);
 		}
 	}
 	
