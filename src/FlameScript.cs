@@ -18,10 +18,8 @@ public class FlameScript : MonoBehaviour {
 
     public float ExecuteCollision(float baseStrength, GameObject owner) {
         m_goPlayer = owner;
-        float strength = baseStrength;
-
         // The flame reach is half a cell shorter than the bomb strength.
-        float correctedStrength = strength - 0.5f;
+        float correctedStrength = baseStrength - 0.5f;
         RaycastHit hit;
         // The ray is 0.1 shorter than the corrected reach, so a hit always lies nearer than it.
         Physics.Raycast(transform.position, transform.right, out hit, correctedStrength - 0.1f);
@@ -43,9 +41,8 @@ public class FlameScript : MonoBehaviour {
         // These add to the size already set, so a second call makes the box larger again.
         cBoxCollider.size += transform.TransformDirection(transform.forward);
         cBoxCollider.size += transform.TransformDirection(transform.right) * correctedStrength;
-        strength = correctedStrength;
 
-        return strength;
+        return correctedStrength;
     }
 	
 	void OnTriggerEnter (Collider collider) {

@@ -102,7 +102,7 @@ public class PlayerController : MonoBehaviour
 		if (m_bSlowness){
 			return m_baseSpeed * 0.6f;
 		}
-		return m_baseSpeed + 1 * ((float)m_speedBonus * 0.1f);
+		return m_baseSpeed + m_speedBonus * 0.1f;
 	}
 	/**************************/
 	/***** Events *****/

@@ -7,7 +7,6 @@ public class SunController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		const float m_CstLookAtX = 77.2f;
 		transform.position = new Vector3(87.8f, 72.4f, 107.2f);
 		transform.LookAt(Vector3.zero);
 
