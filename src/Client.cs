@@ -147,9 +147,9 @@ public class Client : MonoBehaviour
 	/// <summary>
 	/// The host page passes an int, and any positive value enables player 2.
 	/// </summary>
-	void OnPlayer2Activated(int bPlayer2)
+	void OnPlayer2Activated(int iPlayer2Activated)
 	{	
-		if(bPlayer2 > 0)
+		if(iPlayer2Activated > 0)
 		{
 			GameInfo.Instance.Player2Activated = true;
 		}

@@ -107,9 +107,9 @@ public class LavaflowController : MonoBehaviour
 		}
 		else if( MapManager.Instance.IsACellWithout( VirtualMapElement.LavaFlow, v3GridXYPos ) == true )
 		{
-			GameObject goCurrentFlame = new GameObject("LavaFlow");
-			goCurrentFlame.transform.position = v3GridXYPos;
-			MapManager.Instance.AddVirtualMapElement( VirtualMapElement.LavaFlow, goCurrentFlame );
+			GameObject goLavaFlow = new GameObject("LavaFlow");
+			goLavaFlow.transform.position = v3GridXYPos;
+			MapManager.Instance.AddVirtualMapElement( VirtualMapElement.LavaFlow, goLavaFlow );
 		}			
 	}
 	

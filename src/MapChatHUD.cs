@@ -48,9 +48,9 @@ public class MapChatHUD : MonoBehaviour
 			KeyValuePair<bool, string> kvp = m_textNotification[i];
 			// Entries keyed false (notifications) are drawn yellow and the rest (chat messages)
 			// white.
-			Color svgcolor = (kvp.Key == false)? Color.yellow : Color.white;
+			Color textColor = (kvp.Key == false)? Color.yellow : Color.white;
 			svgColor = GUI.color;
-			GUI.color = svgcolor;
+			GUI.color = textColor;
 			GUI.Label(new Rect(10, i * 15 + 0, 350, 15), m_textNotification[i].Value, m_chatSkin.FindStyle("NotifMessage"));
 			GUI.color = svgColor;
 		}

@@ -44,11 +44,11 @@ public class PlayerInfo : MonoBehaviour
 	}
 	
 	//[synchrotion setter/getter]
-	public void SetValues ( int playerID, string name, bool isMaster )
+	public void SetValues ( int playerID, string name, bool isHumanPlayer )
 	{
 		m_playerID = playerID;
 		m_name = name;
-		m_isHumanPlayer = isMaster;
+		m_isHumanPlayer = isHumanPlayer;
 	}
 
 	/// <summary>

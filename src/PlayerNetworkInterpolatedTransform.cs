@@ -50,9 +50,9 @@ public class PlayerNetworkInterpolatedTransform : MonoBehaviour
 		else
 		{
 			Vector3 posReceive = Vector3.zero; Quaternion rotReceive = Quaternion.identity; 
-			PlayerState infoPlayer = GetComponent<PlayerState>();
+			PlayerState playerState = GetComponent<PlayerState>();
 			// Serialize on read overwrites this value; the current state is only an initial value.
-			int stateReceive = (int) infoPlayer.m_State;
+			int stateReceive = (int) playerState.m_State;
 			stream.Serialize(ref posReceive);
 			stream.Serialize(ref rotReceive);
 			stream.Serialize(ref stateReceive);
@@ -66,7 +66,7 @@ public class PlayerNetworkInterpolatedTransform : MonoBehaviour
 				StopForcePosition();
 			}
 			// Change player state
-			infoPlayer.ChangeState((EPlayerState)stateReceive );
+			playerState.ChangeState((EPlayerState)stateReceive );
 			// Shift the buffer sideways, deleting state 20
 			for (int i=m_BufferedState.Length-1;i>=1;i--)
 			{
